@@ -1,0 +1,63 @@
+using System.Windows;
+
+namespace Torroto.UI.ManagementStudio
+{
+	/// <summary>
+	/// Dialog base that centres itself over its owning app window; content is supplied through the
+	/// caption, dialog and button properties.
+	/// </summary>
+	public class TorrotoDialogWindow : Window
+	{
+		// Properties
+		public object ContentCaption
+		{
+			get { return (object)GetValue(ContentCaptionProperty); }
+			set { SetValue(ContentCaptionProperty, value); }
+		}
+		public object ContentDialog
+		{
+			get { return (object)GetValue(ContentDialogProperty); }
+			set { SetValue(ContentDialogProperty, value); }
+		}
+		public object ContentButtons
+		{
+			get { return (object)GetValue(ContentButtonsProperty); }
+			set { SetValue(ContentButtonsProperty, value); }
+		}
+		public static readonly DependencyProperty ContentCaptionProperty = DependencyProperty.Register("ContentCaption", typeof(object), typeof(TorrotoDialogWindow), new UIPropertyMetadata(null));
+		public static readonly DependencyProperty ContentDialogProperty = DependencyProperty.Register("ContentDialog", typeof(object), typeof(TorrotoDialogWindow), new UIPropertyMetadata(null));
+		public static readonly DependencyProperty ContentButtonsProperty = DependencyProperty.Register("ContentButtons", typeof(object), typeof(TorrotoDialogWindow), new UIPropertyMetadata(null));
+
+		internal TorrotoAppWindow ParentWindow;
+
+		internal TorrotoDialogWindow(TorrotoAppWindow parent)
+		{
+			this.ParentWindow = parent;
+
+			// Any mouse press on the window starts a drag, since the window can be moved by its
+			// body.
+			this.MouseDown += delegate { DragMove(); };
+
+			WindowStyle = WindowStyle.ThreeDBorderWindow;
+			ShowInTaskbar = false;
+			Background = System.Windows.Media.Brushes.White;
+			Width = 400;
+			// Height is still NaN here unless set first, so the vertical centre is only meaningful
+			// once a fixed Height exists; Width is set just above for the horizontal one.
+			this.Top = this.ParentWindow.Top + (this.ParentWindow.Height - this.Height) / 2;
+			this.Left = this.ParentWindow.Left + (this.ParentWindow.Width - this.Width) / 2;
+		}
+
+		/// <summary>
+		/// Parameterless form with no parent, so no centring happens.
+		/// </summary>
+		public TorrotoDialogWindow()
+		{
+		}
+
+		protected void CloseDialog()
+		{
+			Close();
+		}
+	}
+}

@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using SevenZip;
 using System.IO.Compression;
+using CompressionLevel = SevenZip.CompressionLevel;
 
 namespace Torroto.Cloud.Common.Compression
 {

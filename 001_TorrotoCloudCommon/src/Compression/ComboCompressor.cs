@@ -86,43 +86,44 @@ namespace Torroto.Cloud.Common.Compression
         }
 
         /// <summary>
-        /// outlength sizes the gzip read buffer. It must also equal the size extracted from the
-        /// archive, otherwise IOException is thrown.
+        /// The LZMA layer, applied last by Compress, is undone first. outlength must equal the size
+        /// the gzip layer then gives, otherwise IOException is thrown.
         /// </summary>
         public byte[] Decompress(byte[] buffer, int offset, int length, int outlength)
         {
             //debug stream, we ignore it
             var outStream = new MemoryStream();                
-            //Read the first thing we need to decompress from the array of bytes
-            var msInStream = new MemoryStream(buffer, offset, length);
-
-            //Create our deflate
-            var gz = new GZipStream(msInStream, CompressionMode.Decompress);
-
-            //Read our decompressed data from our deflate into a byte array with lenght of outlength
-            byte[] output = new byte[outlength];
-            gz.Read(output, 0, outlength);
-            gz.Close();
+            byte[] output = null;
 
             lock (LzmaCompressor.compressAsync)
             {
-                //Stream our decompressed results from our deflate into a lzma memory stream for our seven zip stream
-                MemoryStream msStream = new MemoryStream(output, 0, output.Length);
+                //Stream the compressed input into a lzma memory stream for our seven zip stream
+                MemoryStream msStream = new MemoryStream(buffer, offset, length);
                 MemoryStream msOutStream = new MemoryStream();
 
                 // Only entry 0 of the archive is extracted.
                 using (SevenZipExtractor sevenZip = new SevenZipExtractor(msStream))
                 {
                     sevenZip.ExtractFile(0, msOutStream);
-                    if (outlength != msOutStream.Length)
-                    {
-                        throw new IOException("Unexpected decompressed size");
-                    }
                     output = msOutStream.ToArray();
                 }
                 msOutStream.Close();
                 msStream.Close();
             }
+
+            //Read the gzip output of the lzma step
+            var msInStream = new MemoryStream(output);
+
+            //Create our deflate
+            var gz = new GZipStream(msInStream, CompressionMode.Decompress);
+
+            //Read our decompressed data from our deflate into a byte array with lenght of outlength
+            output = new byte[outlength];
+            if (gz.Read(output, 0, outlength) != outlength || gz.ReadByte() != -1)
+            {
+                throw new IOException("Unexpected decompressed size");
+            }
+            gz.Close();
             
             //return our end results.
             return output;

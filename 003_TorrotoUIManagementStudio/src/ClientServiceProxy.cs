@@ -686,7 +686,7 @@ namespace Torroto.UI.ManagementStudio
                 if (CheckConnected())
                 {
                     sKey = service.GetKey();
-                    TextService.SetKey(sKey);
+                    Torroto.Core.Services.TextService.SetKey(sKey);
                 }
             }
 			catch (System.Exception ex)

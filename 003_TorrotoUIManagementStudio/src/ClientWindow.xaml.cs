@@ -777,7 +777,7 @@ namespace Torroto.UI.ManagementStudio
                         // The banner is hidden first, so an advert from an earlier call does not
                         // stay visible when no new one is loaded.
                         this.pnlClientBanner.Visibility = Visibility.Collapsed; // Hide it initially
-                        bIsFreeEdition = this.ClientProperties.IsFreeEdition;
+                        bIsFreeEdition = this.ClientProperties.IsFreeEdition && !this.ShowError; // Don't show advert during activation problems
                         sLicenseKey = this.ClientProperties.LicenseKey;
                     }));
                 }
@@ -786,8 +786,7 @@ namespace Torroto.UI.ManagementStudio
                 }
 
                 /// Attempt to populate banner
-                if (bIsFreeEdition && 
-                    !base.ShowError) // Don't show advert during activation problems
+                if (bIsFreeEdition)
                 {
                     try
                     {

@@ -17,7 +17,7 @@ namespace Torroto.UI.ManagementStudio
         public BackupTaskConfiguration SourceTask { get; set; }
 
         /// <summary>
-        /// The XAML fixes Width and Height (400 x 160), so the window can be centred before it is
+        /// The XAML fixes Width and Height (400 x 250), so the window can be centred before it is
         /// shown. Example: parent Left 0, Width 1000 gives Left 300. A null parent throws inside
         /// the try and the default position is kept.
         /// </summary>

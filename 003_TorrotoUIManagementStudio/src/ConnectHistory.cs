@@ -8,10 +8,8 @@ namespace Torroto.UI.ManagementStudio
     using Torroto.Core.ManagementServices;
     
 
-    using Torroto.Core.Cloud;
     using Torroto.Core.Services;
     using Torroto.Core.Constants;
-    using Torroto.Core.FileLibraryServices;
 
     /// <summary>
     /// One remembered server connection. Only ServerName, Port, TimeStamp and the encoded

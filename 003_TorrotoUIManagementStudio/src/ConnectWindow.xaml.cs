@@ -10,11 +10,9 @@ using Torroto.Core.Exceptions;
 using Torroto.Core;
 using Torroto.Core.Constants;
 using Torroto.Core.ManagementServices;
-using Torroto.Core.Models;
 using System.Windows.Input;
 using Torroto.UI.ManagementStudio.Proxies;
 using Torroto.Cloud.Common.Models;
-using Torroto.Cloud.Common.Models.Commands;
 using Torroto.Core.Services;
 using Torroto.Cloud.Common;
 
@@ -241,7 +239,7 @@ namespace Torroto.UI.ManagementStudio
                 {
                     //Open Client Window
                     var window = new ClientWindow(clientService, sServerName);
-                    clientService.clientWindow = window;
+                    clientService.AppWindow = clientService.clientWindow = window;
 
                     window.Show();
                     this.Close();
@@ -473,36 +471,6 @@ namespace Torroto.UI.ManagementStudio
         #endregion
 
         #region Event Handlers
-
-        private void chkRunTestServices_Checked(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                //If the server isn't already running, start it..
-                Core.Test.DummyServerService.StartServerService();
-                Core.Test.DummyClientService.StartClientService();
-                Core.Test.DummyManagementConnectorService.StartService();
-            }
-            catch
-            {
-
-            }
-        }
-
-        private void chkRunTestServices_Unchecked(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                Core.Test.DummyServerService.StopServerService();
-                Core.Test.DummyClientService.StopClientService();
-                Core.Test.DummyManagementConnectorService.StopService();
-            }
-            catch
-            {
-
-            }
-        }
-
 
         private void cmbServer_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

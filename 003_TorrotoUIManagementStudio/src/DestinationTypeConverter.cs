@@ -28,7 +28,7 @@ namespace Torroto.UI.ManagementStudio
                     case BackupDestinationTypeEnum.Local:
                         return ResourceService.GetString("LocalDestination");
 
-                    case BackupDestinationTypeEnum.Server:
+                    case BackupDestinationTypeEnum.Network:
                         return ResourceService.GetString("ServerDestination");
 
                     case BackupDestinationTypeEnum.Cloud:

@@ -57,7 +57,7 @@ namespace Torroto.UI.ManagementStudio
         // A missing file returns an empty string, not an error.
         if (FileService.FileExists(sLogFilePath))
         {
-          sReturnText = TextService.ReadTextFile(sLogFilePath);
+          sReturnText = FileService.ReadTextFile(sLogFilePath);
         }
       }
        catch (Exception ex)

@@ -6,10 +6,8 @@ namespace Torroto.UI.ManagementStudio
     using System.Windows.Controls;
     using System.Windows.Documents;
     using System.Windows.Threading;
-    using Torroto.Core.Logging;
     using Torroto.Core.Services;
     using System.Threading;
-    using TorrotoBase;
 
     /// <summary>
     /// Interaction logic for FadingStatusPanel.xaml

@@ -13,7 +13,7 @@ namespace Torroto.UI.ManagementStudio
   /// Wraps a WCF channel that reaches the service through a local tunnel endpoint. It reconnects on
   /// demand, and a keep-alive timer tests the connection.
   /// </summary>
-  public class ProxyBase<T>  : IManagementServiceBase
+  public class ProxyBase<T>  : IManagementServiceBase, IDisposable
     where T :  IManagementServiceBase
   {
     private const int iConnectAttemptTimeout = 5000;

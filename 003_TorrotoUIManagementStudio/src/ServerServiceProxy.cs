@@ -613,7 +613,7 @@ namespace Torroto.UI.ManagementStudio
         {
             if (AppWindow != null)
             {
-                 SetStatusError(sError);
+                 AppWindow.SetStatusError(sError);
             }
         }
 

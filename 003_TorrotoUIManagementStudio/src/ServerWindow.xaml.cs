@@ -268,8 +268,7 @@ namespace Torroto.UI.ManagementStudio
             
             // Set properties
             this.ServiceVersion = new System.Version(properties.Version);
-            // Appends to the current Title, so each call adds another "Connected to" suffix.
-            this.Title = string.Format("{0} - Connected to: {1} (v{2}{3})", Title, ServerName, properties.Version,
+            this.Title = string.Format("{0} - Connected to: {1} (v{2}{3})", "Server Manager", ServerName, properties.Version,
                                        properties.VersionSuffix);
         }
 

@@ -4,7 +4,6 @@ namespace Torroto.UI.ManagementStudio.Dialogs
     using System.Windows.Controls;
     using System.Windows.Input;
     using Torroto.UI.ManagementStudio.UserControls;
-    using Torroto.Core.Cloud;
     using Torroto.Core.ManagementServices;
 
     /// <summary>
@@ -366,6 +365,10 @@ namespace Torroto.UI.ManagementStudio.Dialogs
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            // Callers set these after construction, so they reach the boxes here.
+            this.txtLicenseKey.Text = this.LicenseKey;
+            this.txtCloudEmail.Text = this.AccessKeyID;
+            this.pwdCloudPassword.Password = this.AccessKeySecret ?? string.Empty;
             this.Left = this.ContainingWindow.Left + (this.ContainingWindow.Width - this.ActualWidth) / 2;
             this.Top = this.ContainingWindow.Top + (this.ContainingWindow.Height - this.ActualHeight) / 2;
         }

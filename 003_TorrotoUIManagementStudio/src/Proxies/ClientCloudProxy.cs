@@ -133,10 +133,10 @@ namespace Torroto.UI.ManagementStudio.Proxies
           LastRunDuration = new TimeSpan(0),
           LastRunTimestamp = DateTimeService.NullDate,
           LiveBackupType = config.LiveBackupType,
-          LiveState = Core.Task.TaskStateEnum.IdleState,
+          LiveState = Core.Task.TaskStateEnum.NotStarted,
           New = false,
           NextRunTimestamp = DateTimeService.NullDate,
-          State = Core.Task.TaskStateEnum.IdleState,
+          State = Core.Task.TaskStateEnum.NotStarted,
           TaskID = config.ID,
           TaskName = config.Name
         });

@@ -69,11 +69,11 @@ namespace Torroto.UI.ManagementStudio.Proxies
 
             this.startInfo.Compress = networkConfig.Compress;
             this.startInfo.DestinationEndPoint = NetworkUtil.GetEndPoint(networkConfig.Address, networkConfig.Port);
-            // Any encryption type other than None turns encryption on; only SSLAES also sets the
+            // Any encryption type other than NotSpecified turns encryption on; only SSLAES also sets the
             // SSL flag.
-            this.startInfo.Encrypt = networkConfig.EncryptionType != EncryptionTypeEnum.None;
+            this.startInfo.Encrypt = networkConfig.EncryptionType != EncryptionTypeEnum.NotSpecified;
             this.startInfo.SSL = (networkConfig.EncryptionType == EncryptionTypeEnum.SSLAES);
-            this.startInfo.Position = ProxyTunnelEndPoint.TunnelPositionEnum.Client;
+            this.startInfo.Position = ProxyTunnelEndPoint.TunnelPositionEnum.ClientEndPoint;
             this.startInfo.KeySize = networkConfig.EncryptKeySize;
             this.startInfo.Password = networkConfig.EncryptPassword;
             this.startInfo.ServiceParams = destination.ArrayName;

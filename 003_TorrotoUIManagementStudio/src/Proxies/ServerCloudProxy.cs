@@ -11,7 +11,6 @@ using Torroto.Core.Services;
 using Torroto.Core.Exceptions;
 using Torroto.Core.Constants;
 using Torroto.Core.Network.Proxy;
-using Torroto.Core.Trace;
 using Torroto.Cloud.Common.Models;
 using System.Net;
 using System.IO;
@@ -211,7 +210,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
             // nor deleted.
             foreach (BackupArrayConfiguration c in this.serverConfig.Arrays)
             {
-                v.Add(new BackupArrayViewItem() { ArrayID = c.ID, ArrayName = c.Name, Deleted = false, New = false, State = Core.Task.TaskStateEnum.Idle });
+                v.Add(new BackupArrayViewItem() { ArrayID = c.ID, ArrayName = c.Name, Deleted = false, New = false, State = Core.Task.TaskStateEnum.NotStarted });
             }
             return v;
         }

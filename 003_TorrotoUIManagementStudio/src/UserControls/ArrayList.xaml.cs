@@ -46,7 +46,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
         /// <summary>
         /// Rebuilds the local list only; UpdateStatus publishes it. Server items missing from
         /// ServerConfig.Arrays are flagged Deleted and then dropped unless IsDeletedItem keeps
-        /// them. Configured arrays the server does not report are added as New in StandBy.
+        /// them. Configured arrays the server does not report are added as New in NotStarted.
         /// </summary>
         protected override void UpdateStatusData()
         {
@@ -69,7 +69,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
                     BackupArrayViewItem arrayViewItem = new BackupArrayViewItem();
                     arrayViewItem.ArrayID = arrayConfig.ID;
                     arrayViewItem.ArrayName = arrayConfig.Name;
-                    arrayViewItem.State = Core.Task.TaskStateEnum.StandBy;
+                    arrayViewItem.State = Core.Task.TaskStateEnum.NotStarted;
                     arrayViewItem.New = true;
                     arrays.Add(arrayViewItem);
                 }

@@ -6,7 +6,6 @@ using Torroto.Core.ManagementServices;
 using Torroto.Core.Backup;
 using System.Windows.Threading;
 using Torroto.Core.ManagementServices.Server;
-using Torroto.Core.Backup.BackupRoutines;
 
 namespace Torroto.UI.ManagementStudio.UserControls
 {

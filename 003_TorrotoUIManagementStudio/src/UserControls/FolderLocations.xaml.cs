@@ -5,7 +5,6 @@ using Torroto.Core;
 using Torroto.Core.Backup;
 using Torroto.Core.ManagementServices;
 using Torroto.Core.Services;
-using Torroto.UI.ManagementStudio.Logic;
 
 namespace Torroto.UI.ManagementStudio.UserControls
 {

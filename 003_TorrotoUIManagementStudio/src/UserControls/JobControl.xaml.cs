@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ServiceModel;
 
-using Torroto.Core.Settings;
-using Torroto.Core.IntegrationServices;
 using Torroto.Core.Backup;
 using Torroto.Core.ManagementServices;
 

@@ -5,7 +5,6 @@ using Torroto.Core.Backup;
 using Torroto.Core.Exceptions;
 using Torroto.Core.ManagementServices;
 using Torroto.Core.Services;
-using Torroto.UI.ManagementStudio.Logic;
 
 namespace Torroto.UI.ManagementStudio.UserControls
 {
@@ -144,9 +143,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
             {
                 if (UiHelper.Confirm("Are you sure you wish to remove the link between this file and server '{0}'?", FileItem.Server))
                 {
-                    // The returned object replaces the data context, so from here on bindings read
-                    // it rather than this control's properties.
-                    this.DataContext = serverService.ResetFileServer(arrayConfig.ID, FileItem.ID);
+                    fileItem = serverService.ResetFileServer(arrayConfig.ID, FileItem.ID);
+                    this.FileItem = fileItem;
                     Update();
                 }
             }

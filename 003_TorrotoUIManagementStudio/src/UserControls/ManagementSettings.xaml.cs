@@ -6,7 +6,6 @@ namespace Torroto.UI.ManagementStudio.UserControls
     using System.Windows.Controls;
 	
 	using Torroto.Core.Backup;
-    using TorrotoBase;
 
 	/// <summary>
 	/// Interaction logic for ManagementSettings.xaml

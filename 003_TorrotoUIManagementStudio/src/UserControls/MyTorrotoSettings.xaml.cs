@@ -6,7 +6,6 @@ namespace Torroto.UI.ManagementStudio.UserControls
     using System.Windows;
     using System.Windows.Navigation;
     using Torroto.Core.Backup;
-    using TorrotoBase;
     using System.Diagnostics;
 
     /// <summary>
@@ -29,6 +28,12 @@ namespace Torroto.UI.ManagementStudio.UserControls
             this.DataContext = config;
             this.ContainingWindow = window;
             this.bIsClient = bIsClient;
+            this.txtPassword.Password = config.Password;
+        }
+
+        private void txtPassword_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((MyTorrotoConfiguration)this.DataContext).Password = this.txtPassword.Password;
         }
 
         #endregion

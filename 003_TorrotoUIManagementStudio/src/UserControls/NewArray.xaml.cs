@@ -267,6 +267,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
         private void txtFolderPassword_PasswordChanged(object sender, RoutedEventArgs e)
         {
+            this.ArrayFolder.Password = this.txtFolderPassword.Password;
             if (this.UseDefaultArrayInformationFolder == true) { this.SetDefaultArrayInformationValues(); }
         }
 

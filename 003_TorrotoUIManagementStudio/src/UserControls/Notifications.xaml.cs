@@ -4,9 +4,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
     using System.Windows;
     using System.Windows.Controls;
     using Torroto.Core.Backup;
-    using Torroto.Core.Managers;
     using Torroto.Core.Services;
-    using TorrotoBase;
 
     /// <summary>
     /// Interaction logic for Notifications.xaml

@@ -4,9 +4,6 @@ namespace Torroto.UI.ManagementStudio.UserControls
 {
 	using System.Windows;
 	using System.Windows.Controls;
-    using Torroto.Cloud.Common.Api;
-    using Torroto.Core.Managers;
-    using Torroto.Core.Models;
 
     /// <summary>
 	/// Interaction logic for ObjectSelector.xaml

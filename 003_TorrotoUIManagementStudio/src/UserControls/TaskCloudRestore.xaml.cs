@@ -10,11 +10,9 @@ using System.Windows.Forms.Integration;
 using System.ServiceModel;
 using Gecko;
 
-using Torroto.Core.Settings;
 using Torroto.Core.Task;
 using Torroto.Core.Services;
 using Torroto.Core.ManagementServices;
-using Torroto.Core.IntegrationServices;
 using Torroto.Core.Backup;
 using Torroto.Core.Backup.Cloud;
 using Torroto.Cloud.Common.Models;
@@ -124,7 +122,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		/// </summary>
 		public void InitTab()
 		{
-			restoreConfig = clientService.GetCloudRestoreConfig(this.ClientWindow.ClientConfig, taskConfig.ID);
+			restoreConfig = clientService.GetCloudRestoreConfig(ClientWindow.ClientConfig, taskConfig.ID);
 
 			InitGeckoWebBrowsers();
 
@@ -211,7 +209,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 				if (string.IsNullOrWhiteSpace(restoreConfig.RestoreSessionID))
 				{
 					// The web server didn't give us a RestoreSessionID previously, so let's see if it is there now
-					restoreConfig = clientService.GetCloudRestoreConfig(this.ClientWindow.ClientConfig, taskConfig.ID);
+					restoreConfig = clientService.GetCloudRestoreConfig(ClientWindow.ClientConfig, taskConfig.ID);
 					if (restoreConfig != null && !string.IsNullOrWhiteSpace(restoreConfig.RestoreSessionID))
 					{
 						// If it is there now, let's initialize the status page
@@ -287,14 +285,14 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
 			//----- Create view to verify signature; form is: access key id + '\n' + array name + '\n' + timestamp + '\n' + function name + '\n' + function params -----
 			view = string.Format("{0}\n{1}\n{2}\n{3}\n{4}"
-				, this.ClientWindow.ClientConfig.CloudConfig.AccessKeyID
+				, ClientWindow.ClientConfig.CloudConfig.AccessKeyID
 				, taskConfig.Destination.CloudDestination.ArrayName
 				, timestamp 
 				, sFunction
 				, sFunctionParams);
 
 			//----- Get signature using view and secret key -----
-			secret = this.ClientWindow.ClientConfig.CloudConfig.GetAccessKeySecret();
+			secret = ClientWindow.ClientConfig.CloudConfig.GetAccessKeySecret();
 			// The signature covers the raw values; URL encoding is applied only when they are
 			// placed in the query string.
 			signature = SignUtil.GetSignatureString(view, secret);
@@ -302,7 +300,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			//----- Construct the URL -----
 			url = string.Format("{0}/TorrotoIntegratedUI/Authenticate?AccessKey={1}&ArrayName={2}&Function={3}&FunctionParams={4}&Timestamp={5}&Signature={6}"
 				, hostProps.Url
-				, HttpUtility.UrlEncode(this.ClientWindow.ClientConfig.CloudConfig.AccessKeyID)
+				, HttpUtility.UrlEncode(ClientWindow.ClientConfig.CloudConfig.AccessKeyID)
 				, HttpUtility.UrlEncode(taskConfig.Destination.CloudDestination.ArrayName)
 				, HttpUtility.UrlEncode(sFunction)
 				, HttpUtility.UrlEncode(sFunctionParams)
@@ -351,7 +349,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 				if (success)
 				{
 					//----- Get the restore config from the server with the new restore session ID -----
-					this.restoreConfig = clientService.GetCloudRestoreConfig(this.ClientWindow.ClientConfig, taskConfig.ID);
+					this.restoreConfig = clientService.GetCloudRestoreConfig(ClientWindow.ClientConfig, taskConfig.ID);
 				}
 				else
 				{
@@ -547,7 +545,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 				if (success)
 				{
 					//----- Get the restore config from the server with the new restore session ID -----
-					this.restoreConfig = clientService.GetCloudRestoreConfig(this.ClientWindow.ClientConfig, taskConfig.ID);
+					this.restoreConfig = clientService.GetCloudRestoreConfig(ClientWindow.ClientConfig, taskConfig.ID);
 				}
 				else
 				{

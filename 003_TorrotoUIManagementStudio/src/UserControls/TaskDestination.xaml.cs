@@ -39,7 +39,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			DependencyProperty.Register("CloudVisibility", typeof(Visibility), typeof(TaskDestination), new PropertyMetadata(Visibility.Collapsed));
 
 		public static readonly DependencyProperty ShowArrayKeyInputProperty =
-			DependencyProperty.Register("ShowArrayKeyInput", typeof(bool), typeof(TaskDestination), new PropertyMetadata(null));
+			DependencyProperty.Register("ShowArrayKeyInput", typeof(bool), typeof(TaskDestination), new PropertyMetadata(false));
 
 		public static readonly DependencyProperty CloudDataPopulatedProperty =
 			DependencyProperty.Register("CloudDataPopulated", typeof(Boolean), typeof(TaskDestination), new PropertyMetadata(false));
@@ -83,7 +83,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			this.InitializeComponent();
 			this.ContainingWindow = containingWindow;
 			//This is from the main Settings for the client
-			this.CloudConfig = this.ClientWindow.ClientConfig.CloudConfig;
+			this.CloudConfig = ClientWindow.ClientConfig.CloudConfig;
 			//This is from the task
 			this.CloudDestination = this.ContainingClientWindow.SelectedTask.Destination.CloudDestination;
 			//This is the Destination that has been persisted in the database
@@ -99,7 +99,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			// Set after PopulateDropDowns, so this overrides the false that SetArray may have
 			// assigned during initial loading.
 			this.ShowArrayKeyInput = true;
-
+			this.encryptPassword.Password = this.Destination.NetworkConfig.EncryptPassword;
 		}
 		#endregion
 
@@ -189,7 +189,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 				this.CloudVisibility = Visibility.Visible;
 
 				//Check if we are in the Cloud UI
-				if (this.Destination.DestinationType == BackupDestinationTypeEnum.TorrotoCloud)
+				if (this.Destination.DestinationType == BackupDestinationTypeEnum.Cloud)
 				{
 
 					// Setup data is fetched only when valid credentials exist and manual
@@ -348,7 +348,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			{
 				//We want to Initialize the access key and id of this instance of CloudHelper
 				//with what is specifically configured in the ClientConfig, instead of ContainingClientWindow.Config.CloudConfig(Task configuration)
-				CloudHelper ch = new CloudHelper(this.ContainingClientWindow, this.ClientWindow.ClientConfig.CloudConfig.AccessKeyID, this.ClientWindow.ClientConfig.CloudConfig.AccessKeySecret);
+				CloudHelper ch = new CloudHelper(this.ContainingClientWindow, ClientWindow.ClientConfig.CloudConfig.AccessKeyID, ClientWindow.ClientConfig.CloudConfig.AccessKeySecret);
 				returnVal = ch.ProcessRequest<T>(sMethod, headers);
 			}
 			finally
@@ -578,7 +578,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		{
 			// This runs synchronously on the UI thread, unlike the server test, so the window does
 			// not respond until the call returns.
-			Boolean bSuccess = this.clientService.CloudNetworkTest(this.ClientWindow.ClientConfig, this.ContainingClientWindow.SelectedTask);
+			Boolean bSuccess = this.clientService.CloudNetworkTest(ClientWindow.ClientConfig, this.ContainingClientWindow.SelectedTask);
 
 			if (bSuccess)
 			{
@@ -605,17 +605,31 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
 		#endregion
 
+		private void encryptPassword_PasswordChanged(object sender, RoutedEventArgs e)
+		{
+			this.Destination.NetworkConfig.EncryptPassword = this.encryptPassword.Password;
+		}
+
+		/// <summary>
+		/// Keys that SetArray fills in run with events off; only a key the user types is stored.
+		/// </summary>
+		private void txtCloudEncryptKey_PasswordChanged(object sender, RoutedEventArgs e)
+		{
+			if (this.bEnableEvents)
+				this.CloudDestination.ArrayEncryptPassword = this.txtCloudEncryptKey.Password;
+		}
+
 		private void txtBandwidthLimit_TextChanged(object sender, TextChangedEventArgs e)
 		{
 			Int32 iNewBandwidthLimit = 0;
 
 			// Text that does not parse as a 32-bit integer, including empty text, text with spaces
-			// and values above Int32.MaxValue, sets the global limit to 0. Setting the text to "0"
+			// and values above Int32.MaxValue, sets the task's limit to 0. Setting the text to "0"
 			// raises this handler again, and that second pass parses. A value that parses is not
 			// stored here.
 			if (!Int32.TryParse(this.txtBandwidthLimit.Text, out iNewBandwidthLimit))
 			{
-				this.ClientWindow.ClientConfig.GlobalNetworkConfiguration.BandWidthLimit = 0;
+				this.Destination.NetworkConfig.BandWidthLimit = 0;
 				this.txtBandwidthLimit.Text = "0";
 				UiHelper.ShowError(this.ContainingWindow, "You must specify a valid number between 0 and " + Int32.MaxValue + " for bandwidth limit.");
 			}

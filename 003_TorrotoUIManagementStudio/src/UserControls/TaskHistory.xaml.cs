@@ -11,12 +11,8 @@ namespace Torroto.UI.ManagementStudio.UserControls {
 	using Torroto.Core.Services;
 
 	public partial class TaskHistory : TorrotoClientUserControl {
-		/// <summary>
-		/// The owner type passed here is BackupTaskStatus, not TaskHistory, so the property
-		/// metadata is registered against that type.
-		/// </summary>
 		public static readonly DependencyProperty BackupLogProperty = DependencyProperty.Register("BackupLog",
-			typeof(BackupLogView), typeof(BackupTaskStatus), new UIPropertyMetadata(null));
+			typeof(BackupLogView), typeof(TaskHistory), new UIPropertyMetadata(null));
 
 		public BackupLogView BackupLog {
 			get { return (BackupLogView)GetValue(BackupLogProperty); }

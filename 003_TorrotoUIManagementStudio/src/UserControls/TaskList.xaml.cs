@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Torroto.Core.Backup;
 using Torroto.Core.ManagementServices;
-using Torroto.PlugIn.Destination;
-using Torroto.PlugIn.Source;
 using Torroto.Cloud.Common;
 using Torroto.UI.ManagementStudio.Dialogs;
 using Gecko;
@@ -108,9 +106,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
     {
       BackupTaskViewItem task = null;
       task = (BackupTaskViewItem)(((Button)sender).CommandParameter);
-      // Only a task in the Valid state can be started; any other state is treated as running and
+      // Only a task in the NotStarted state can be started; any other state is treated as running and
       // offers an abort instead.
-      if (task.State == Torroto.Core.Task.TaskStateEnum.Valid)
+      if (task.State == Torroto.Core.Task.TaskStateEnum.NotStarted)
       {
         // Trigger backup
         ContainingClientWindow.ClientService.TriggerBackup(task.TaskID);
@@ -139,8 +137,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
       if (taskConfiguration != null)
       {
 
-        // Running tasks cannot be deleted, only tasks in the Valid state.
-        if (task.State == Torroto.Core.Task.TaskStateEnum.Valid)
+        // Running tasks cannot be deleted, only tasks in the NotStarted state.
+        if (task.State == Torroto.Core.Task.TaskStateEnum.NotStarted)
         {
           if (UiHelper.Confirm("Are you sure you wish to delete \"{0}\"?", taskConfiguration.Name) && taskConfiguration != null)
           {
@@ -215,9 +213,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
               BackupTaskViewItem newTaskItem = new BackupTaskViewItem();
               newTaskItem.TaskID = taskConfig.ID;
               newTaskItem.TaskName = taskConfig.Name;
-              // A configured task with no status yet is shown as Valid and marked New until the
+              // A configured task with no status yet is shown as NotStarted and marked New until the
               // service reports it.
-              newTaskItem.State = Torroto.Core.Task.TaskStateEnum.Valid;
+              newTaskItem.State = Torroto.Core.Task.TaskStateEnum.NotStarted;
               newTaskItem.New = true;
               tasks.Add(newTaskItem);
             }

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Pellalin.Utilities.WPF;
 using Torroto.Core.Backup;
 
 namespace Torroto.UI.ManagementStudio.UserControls

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Pellalin.Utilities;
-using Pellalin.Utilities.WPF;
 using Torroto.Core.Backup;
 
 namespace Torroto.UI.ManagementStudio.UserControls

@@ -4,10 +4,7 @@ using Torroto.Core.Backup;
 using System.Windows;
 using Torroto.Core.Services;
 using System.Windows.Controls;
-using Torroto.Core.Utilities;
 using Torroto.Core.Exceptions;
-using Torroto.Core.Enumerations;
-using Torroto.Cloud.Common.Client;
 using Torroto.Core.ManagementServices;
 
 namespace Torroto.UI.ManagementStudio.UserControls
@@ -40,7 +37,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
         public static readonly DependencyProperty LiveBackupPausedTimeProperty = DependencyProperty.Register
             ("LiveBackupPausedTime", typeof(DateTime), typeof(BackupTaskStatus),
-            new UIPropertyMetadata(null));
+            new UIPropertyMetadata(DateTime.MinValue));
         public DateTime LiveBackupPausedTime
         {
             get { return (DateTime)GetValue(LiveBackupPausedTimeProperty); }

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Torroto.Core.ManagementServices;
 using Torroto.Core.Exceptions;
 using Torroto.Core.Services;
-using Torroto.UI.UIControls;
 
 namespace Torroto.UI.ManagementStudio.UserControls
 {

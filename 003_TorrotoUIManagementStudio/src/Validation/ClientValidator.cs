@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using Torroto.Core.Backup;
 using Torroto.Core.Services;
-using Torroto.Core.ProtocolBuffers;
 using Img = System.Drawing.Image;
-using Torroto.Core.CloudWS;
 
 namespace Torroto.UI.ManagementStudio.Validation
 {

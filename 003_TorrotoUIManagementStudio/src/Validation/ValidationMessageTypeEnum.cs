@@ -1,0 +1,8 @@
+namespace Torroto.UI.ManagementStudio.Validation
+{
+    public enum ValidationMessageTypeEnum
+    {
+        Error,
+        Warning
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torroto.Core.ManagementServices.Client
+{
+    public class BrowseProxyVolumeInput
+    {
+        public string Path { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torroto.Core.ManagementServices
+{
+    public class GetConsoleMessagesInput
+    {
+        public ConsoleMessageDestination Destination { get; set; }
+    }
+}

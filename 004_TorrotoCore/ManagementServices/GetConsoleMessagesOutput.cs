@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Torroto.Core.ManagementServices
+{
+    public class GetConsoleMessagesOutput
+    {
+        public List<ConsoleMessage> Messages { get; set; }
+    }
+}

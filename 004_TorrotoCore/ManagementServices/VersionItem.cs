@@ -1,0 +1,7 @@
+namespace Torroto.Core.ManagementServices
+{
+    public class VersionItem
+    {
+        public string VersionID { get; set; }
+    }
+}

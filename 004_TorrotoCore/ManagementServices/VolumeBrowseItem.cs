@@ -1,0 +1,7 @@
+namespace Torroto.Core.ManagementServices
+{
+    public class VolumeBrowseItem
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Torroto.Core.Services
+{
+    public enum SystemLogEntryTypeEnum
+    {
+        Information,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace Torroto.Core.Services
+{
+    public enum SystemLogObjectTypeEnum
+    {
+        System,
+        BackupTask,
+        BackupArray
+    }
+}

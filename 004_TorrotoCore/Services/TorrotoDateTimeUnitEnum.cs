@@ -1,0 +1,10 @@
+namespace Torroto.Core.Services
+{
+    public enum TorrotoDateTimeUnitEnum
+    {
+        Minutes,
+        Hours,
+        Days,
+        Weeks
+    }
+}

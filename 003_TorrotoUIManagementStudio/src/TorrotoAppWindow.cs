@@ -114,12 +114,6 @@ namespace Torroto.UI.ManagementStudio
 		// Set the status bar with parameterizable text
 		private void SetStatus(string sText, StatusTypeEnum enStatusType, params object[] values)
 		{
-			// The template controls are looked up before switching threads; a missing template
-			// part yields null and fails inside the Invoke, where the catch hands it to the
-			// handler.
-			var statusText = this.Template.FindName("statusText", this) as TextBlock;
-			var statusIcon = this.Template.FindName("statusIcon", this) as Image;
-
 			// This must be done on the UI thread as we are changing visual properties of the controls!
 			Dispatcher.Invoke(
 				DispatcherPriority.Normal,
@@ -128,6 +122,10 @@ namespace Torroto.UI.ManagementStudio
 					{
 						try
 						{
+							// Looked up here, on the UI thread (Template is a dependency property); a
+							// missing template part yields null and fails below, where the catch hands it on.
+							var statusText = this.Template.FindName("statusText", this) as TextBlock;
+							var statusIcon = this.Template.FindName("statusIcon", this) as Image;
 							// Passing no arguments still gives an empty array, so Format runs and
 							// braces in plain text must be escaped; only an explicit null skips
 							// formatting.

@@ -6,6 +6,14 @@ namespace Torroto.Core.Services
     public class XmlService : Torroto.Cloud.Common.Services.XmlService
     {
         /// <summary>
+        /// A blank text gives default(T): an edit package leaves its optional parts (HyperVConfigXml) out.
+        /// </summary>
+        public static new T ObjectFromXml<T>(string xml)
+        {
+            return string.IsNullOrEmpty(xml) ? default(T) : Torroto.Cloud.Common.Services.XmlService.ObjectFromXml<T>(xml);
+        }
+
+        /// <summary>
         /// True when both objects serialise to the same XML, or both are null.
         /// </summary>
         public static bool ObjectsEqual(object a, object b)

@@ -115,7 +115,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
         {
             FileFolderDialog ffd = new FileFolderDialog(ContainingWindow, serverService, FileSelectorMode.Files, ContainingServerWindow.ServerName, true, true, "C:\\", null);
             ffd.ShowDialog();
-            string filePath = ffd.SelectedFile.Path;
+            string filePath = ffd.SelectedFile != null ? ffd.SelectedFile.Path : null;
 
             if (!String.IsNullOrWhiteSpace(filePath))
             {

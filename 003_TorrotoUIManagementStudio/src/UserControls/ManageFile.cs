@@ -363,10 +363,10 @@ namespace Torroto.UI.ManagementStudio.UserControls
                         // on other tabs the fetched package is dropped.
                         if (tabVersions.IsSelected || tabLive.IsSelected)
                         {
-                            this.FileStatus = fileStatus;
-
                             if (fileStatus != null)
                             {
+                                // The constructor's empty package stays until the first poll returns (btnPauseLive_Click reads it).
+                                this.FileStatus = fileStatus;
                                 if (FileStatus.RewindInProgress)
                                 {
                                     // The progress panel appears only once the rewind reports

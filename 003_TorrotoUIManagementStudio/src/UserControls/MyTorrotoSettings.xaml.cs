@@ -28,7 +28,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
             this.DataContext = config;
             this.ContainingWindow = window;
             this.bIsClient = bIsClient;
-            this.txtPassword.Password = config.Password;
+            if (!string.IsNullOrEmpty(config.Password))
+                this.txtPassword.Password = config.Password;
         }
 
         private void txtPassword_PasswordChanged(object sender, RoutedEventArgs e)
@@ -67,11 +68,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
             // which the click handler reports.
             if (bResult)
             {
-                UiHelper.ShowMessage(this.ContainingClientWindow, "Connection succeeded", MessageBoxImage.Asterisk);
+                UiHelper.ShowMessage(this.ContainingWindow, "Connection succeeded", MessageBoxImage.Asterisk);
             }
             else
             {
-                UiHelper.ShowMessage(this.ContainingClientWindow, "Connection failed", MessageBoxImage.Hand);
+                UiHelper.ShowMessage(this.ContainingWindow, "Connection failed", MessageBoxImage.Hand);
             }
         }
         #endregion

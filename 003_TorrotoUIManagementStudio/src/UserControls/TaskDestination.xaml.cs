@@ -99,7 +99,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			// Set after PopulateDropDowns, so this overrides the false that SetArray may have
 			// assigned during initial loading.
 			this.ShowArrayKeyInput = true;
-			this.encryptPassword.Password = this.Destination.NetworkConfig.EncryptPassword;
+			// A null stays null: PasswordChanged would store "" and mark the configuration changed.
+			if (!string.IsNullOrEmpty(this.Destination.NetworkConfig.EncryptPassword))
+				this.encryptPassword.Password = this.Destination.NetworkConfig.EncryptPassword;
 		}
 		#endregion
 

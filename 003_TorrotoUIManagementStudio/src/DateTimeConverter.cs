@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Windows.Data;
 using Torroto.Core.Services;
 
 namespace Torroto.UI.ManagementStudio
@@ -8,7 +7,7 @@ namespace Torroto.UI.ManagementStudio
     /// <summary>
     /// A date and time as short date and short time; the null date (never) as "--/--/--".
     /// </summary>
-    public class DateTimeConverter : IValueConverter
+    public class DateTimeConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -18,11 +17,6 @@ namespace Torroto.UI.ManagementStudio
             }
             DateTime dt = (DateTime)value;
             return string.Format("{0} {1}", dt.ToShortDateString(), dt.ToShortTimeString());
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
         }
     }
 }

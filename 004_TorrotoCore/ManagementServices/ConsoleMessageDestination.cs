@@ -5,7 +5,6 @@ namespace Torroto.Core.ManagementServices
     /// </summary>
     public enum ConsoleMessageDestination
     {
-        ClientConsole,
-        ServerConsole
+        ClientConsole
     }
 }

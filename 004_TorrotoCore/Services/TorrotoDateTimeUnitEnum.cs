@@ -4,7 +4,6 @@ namespace Torroto.Core.Services
     {
         Minutes,
         Hours,
-        Days,
-        Weeks
+        Days
     }
 }

@@ -7,7 +7,6 @@ namespace Gecko
     [Flags]
     public enum GeckoLoadFlags
     {
-        None = 0,
         BypassHistory = 0x40,
         BypassCache = 0x100
     }

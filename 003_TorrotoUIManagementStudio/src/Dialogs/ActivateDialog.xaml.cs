@@ -365,7 +365,6 @@ namespace Torroto.UI.ManagementStudio.Dialogs
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Callers set these after construction, so they reach the boxes here.
             this.txtLicenseKey.Text = this.LicenseKey;
             this.txtCloudEmail.Text = this.AccessKeyID;
             this.pwdCloudPassword.Password = this.AccessKeySecret ?? string.Empty;

@@ -363,9 +363,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
                         // on other tabs the fetched package is dropped.
                         if (tabVersions.IsSelected || tabLive.IsSelected)
                         {
+
                             if (fileStatus != null)
                             {
-                                // The constructor's empty package stays until the first poll returns (btnPauseLive_Click reads it).
                                 this.FileStatus = fileStatus;
                                 if (FileStatus.RewindInProgress)
                                 {

@@ -68,11 +68,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
             // which the click handler reports.
             if (bResult)
             {
-                UiHelper.ShowMessage(this.ContainingWindow, "Connection succeeded", MessageBoxImage.Asterisk);
+                UiHelper.ShowMessage(this.ContainingClientWindow, "Connection succeeded", MessageBoxImage.Asterisk);
             }
             else
             {
-                UiHelper.ShowMessage(this.ContainingWindow, "Connection failed", MessageBoxImage.Hand);
+                UiHelper.ShowMessage(this.ContainingClientWindow, "Connection failed", MessageBoxImage.Hand);
             }
         }
         #endregion

@@ -99,9 +99,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			// Set after PopulateDropDowns, so this overrides the false that SetArray may have
 			// assigned during initial loading.
 			this.ShowArrayKeyInput = true;
-			// A null stays null: PasswordChanged would store "" and mark the configuration changed.
 			if (!string.IsNullOrEmpty(this.Destination.NetworkConfig.EncryptPassword))
 				this.encryptPassword.Password = this.Destination.NetworkConfig.EncryptPassword;
+
 		}
 		#endregion
 
@@ -612,9 +612,6 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			this.Destination.NetworkConfig.EncryptPassword = this.encryptPassword.Password;
 		}
 
-		/// <summary>
-		/// Keys that SetArray fills in run with events off; only a key the user types is stored.
-		/// </summary>
 		private void txtCloudEncryptKey_PasswordChanged(object sender, RoutedEventArgs e)
 		{
 			if (this.bEnableEvents)

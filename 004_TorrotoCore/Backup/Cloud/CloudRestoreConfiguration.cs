@@ -32,11 +32,5 @@ namespace Torroto.Core.Backup.Cloud
         public bool RemoteProxyActive { get; set; }
 
         public string RemoteProxyFolder { get; set; }
-
-        public CloudRestoreConfiguration()
-        {
-            RestoreFiles = new List<string>();
-            RestoreFolders = new List<string>();
-        }
     }
 }

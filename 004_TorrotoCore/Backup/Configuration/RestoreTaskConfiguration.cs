@@ -14,11 +14,5 @@ namespace Torroto.Core.Backup.Configuration
         public List<string> RestoreFiles { get; set; }
 
         public List<string> RestoreFolders { get; set; }
-
-        public RestoreTaskConfiguration()
-        {
-            RestoreFiles = new List<string>();
-            RestoreFolders = new List<string>();
-        }
     }
 }

@@ -8,10 +8,5 @@ namespace Torroto.Core.Services.HyperV
     public class HyperVConfiguration
     {
         public List<VirtualMachineInfo> VirtualMachines { get; set; }
-
-        public HyperVConfiguration()
-        {
-            VirtualMachines = new List<VirtualMachineInfo>();
-        }
     }
 }

@@ -19,6 +19,13 @@ namespace Torroto.Core.Backup
 
         public int EncryptKeySize { get; set; }
 
+        /// <summary>
+        /// A server array's traffic is encrypted with the certificate named by CertificateName.
+        /// </summary>
+        public bool EncryptTraffic { get; set; }
+
+        public string CertificateName { get; set; }
+
         public string EncryptPassword { get; set; }
 
         /// <summary>

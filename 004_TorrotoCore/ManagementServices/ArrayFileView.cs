@@ -6,7 +6,10 @@ namespace Torroto.Core.ManagementServices
     {
         public string Filter { get; set; }
 
-        public int PageSize { get; set; }
+        /// <summary>
+        /// Files asked for per page; the console has no page size input, so a new view asks for 100.
+        /// </summary>
+        public int PageSize { get; set; } = 100;
 
         public int PageNumber { get; set; }
 

@@ -9,12 +9,14 @@ namespace Torroto.Tests
     public class PeltaLorTests
     {
         [Fact]
-        public void CompressesTwoBlocksInOneStreamAndEndsOnTwo()
+        public void CompressesTwoBlocksInOneStreamSkipsUnknownCommandsAndEndsOnTwo()
         {
             byte[] first = CompressionTests.SampleBlock(70000);
             byte[] second = CompressionTests.SampleBlock(1234);
             MemoryStream input = new MemoryStream();
             WriteFrame(input, 7, first);
+            // Any other command is skipped.
+            input.Write(BitConverter.GetBytes(5), 0, 4);
             WriteFrame(input, 8, second);
             input.Write(BitConverter.GetBytes(2), 0, 4);
 

@@ -75,6 +75,7 @@ namespace Torroto.UI.ManagementStudio
             catch (Exception ex)
             {
                 SetStatusError("Error saving configuration");
+                bException = true; sExceptionMessage = Core.Exceptions.ExceptionHandler.GetExceptionString(ex);
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
         }

@@ -205,13 +205,16 @@ namespace Torroto.UI.ManagementStudio
         /// </summary>
         private void UpdateStatusDataTimer(Object o)
         {
-            lock (statusDataTimer)
+            // Read once: Dispose (DisableStatus) clears the field while a tick may be running.
+            Timer timer = statusDataTimer;
+            if (timer == null) return;
+            lock (timer)
             {
                 try
                 {
                     try
                     {
-                        statusDataTimer.Change(-1, -1);
+                        timer.Change(-1, -1);
 
                         try
                         {
@@ -226,7 +229,7 @@ namespace Torroto.UI.ManagementStudio
                 }
                 finally
                 {
-                    statusDataTimer.Change(StatusPeriod, StatusPeriod);
+                    if (timer == statusDataTimer) timer.Change(StatusPeriod, StatusPeriod);
 
                 }
             }

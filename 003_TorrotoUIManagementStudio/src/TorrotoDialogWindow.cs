@@ -34,9 +34,8 @@ namespace Torroto.UI.ManagementStudio
 		{
 			this.ParentWindow = parent;
 
-			// Any mouse press on the window starts a drag, since the window can be moved by its
-			// body.
-			this.MouseDown += delegate { DragMove(); };
+			// A left press on the window body starts a drag (DragMove throws for any other button).
+			this.MouseDown += (s, e) => { if (e.ChangedButton == System.Windows.Input.MouseButton.Left) DragMove(); };
 
 			WindowStyle = WindowStyle.ThreeDBorderWindow;
 			ShowInTaskbar = false;

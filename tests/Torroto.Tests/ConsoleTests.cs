@@ -23,6 +23,13 @@ namespace Torroto.Tests
             config.Tasks[0].Name = "Nightly";
             Assert.False(XmlService.ObjectsEqual(original, config));
             Assert.Equal("Daily", original.Tasks[0].Name);
+
+            ServerConfiguration server = new ServerConfiguration();
+            server.Arrays.Add(new BackupArrayConfiguration { Name = "Array 1" });
+            ServerConfiguration originalServer = server.Copy();
+            Assert.True(XmlService.ObjectsEqual(originalServer, server));
+            server.Arrays[0].NetworkConfig.CertificateName = "backup.example";
+            Assert.False(XmlService.ObjectsEqual(originalServer, server));
         }
 
         [Fact]

@@ -39,8 +39,9 @@ namespace Torroto.UI.ManagementStudio
         {
             if (fileSelector.Mode == FileSelectorMode.Folders)
             {
-                // The clicked folder, or else the folder shown or typed in the path box.
-                string sPath = fileSelector.SelectedPath;
+                // The clicked folder, or else the folder shown or typed in the path box (read from
+                // the box itself: after Enter its binding has not yet updated SelectedPath).
+                string sPath = fileSelector.txtSelectedPath.Text;
                 if (fileSelector.SelectedFolder != null && fileSelector.SelectedFolder.Path == sPath)
                     SelectedFolder = fileSelector.SelectedFolder;
                 else if (!string.IsNullOrWhiteSpace(sPath))

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -31,7 +30,7 @@ namespace Torroto.UI.ManagementStudio
         /// </summary>
         internal T ProcessRequest<T>(string sMethod, Dictionary<string, string> headers)
         {
-            string sTimestamp = DateTime.UtcNow.ToFileTimeUtc().ToString();
+            string sTimestamp = Torroto.Core.Services.DateTimeService.CurrentFileTimeUTC.ToString();
             List<string> view = new List<string> { sAccessKeyID, sTimestamp, sMethod };
 
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(HostService.GetHost().Url + "/TorrotoCloudConsole/" + sMethod);

@@ -46,6 +46,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
             // The configuration lives only in DataContext. BeginTestEmail reads it back from
             // there, so whatever DataContext holds at click time is what gets tested.
             this.DataContext = notificationConfig;
+            if (!string.IsNullOrEmpty(notificationConfig.Password))
+                this.txtPassword.Password = notificationConfig.Password;
                 
             UiHelper.PopulateItemsControl(this.cmbNotification, 
                 NotificationConfiguration.GetBackupNotificationTypeOptions());
@@ -61,6 +63,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
             // can only be read from the thread that owns the control.
             this.bIsServer = IsServer;
             this.BeginTestEmail();
+        }
+
+        private void txtPassword_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((NotificationConfiguration)this.DataContext).Password = this.txtPassword.Password;
         }
         #endregion
 

@@ -30,6 +30,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
       DataContext = ClientWindow.ClientConfig;
       ucManagementSettings.SetProperties(ContainingWindow, ClientWindow.ClientConfig.ManagementConfig);
+      if (!string.IsNullOrEmpty(ClientWindow.ClientConfig.GlobalNetworkConfiguration.EncryptPassword))
+        txtEncryptPassword.Password = ClientWindow.ClientConfig.GlobalNetworkConfiguration.EncryptPassword;
     }
 
     private void cmbEncryptionType_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -44,6 +46,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
         EncryptionVisibility = Visibility.Collapsed;
       }
       SetVisibility();
+    }
+
+    private void txtEncryptPassword_PasswordChanged(object sender, RoutedEventArgs e)
+    {
+      ClientWindow.ClientConfig.GlobalNetworkConfiguration.EncryptPassword = txtEncryptPassword.Password;
     }
 
     private void PopulateDropDowns()

@@ -15,6 +15,13 @@ namespace Torroto.UI.ManagementStudio.UserControls
             UiHelper.PopulateItemsControl<EncryptionTypeEnum, string>(cmbEncryptionType, NetworkConfiguration.GetEncryptionOptions());
             UiHelper.PopulateItemsControl<int, int>(cmbKeySize, NetworkConfiguration.GetKeySizeOptions());
             DataContext = ContainingServerWindow.ServerConfig;
+            if (!string.IsNullOrEmpty(ContainingServerWindow.ServerConfig.NetworkConfig.EncryptPassword))
+                txtEncryptPassword.Password = ContainingServerWindow.ServerConfig.NetworkConfig.EncryptPassword;
+        }
+
+        private void txtEncryptPassword_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ContainingServerWindow.ServerConfig.NetworkConfig.EncryptPassword = txtEncryptPassword.Password;
         }
     }
 }

@@ -9,16 +9,18 @@ using Torroto.Cloud.Common.Util;
 namespace Torroto.UI.ManagementStudio
 {
     /// <summary>
-    /// Signed REST calls to the Torroto Cloud console (host from the cloud_console_host setting)
-    /// with one account's access keys.
+    /// Signed REST calls to the Torroto Cloud console (host from the client service's cloud host
+    /// properties) with one account's access keys.
     /// </summary>
     internal class CloudHelper
     {
+        private readonly ClientWindow window;
         private readonly string sAccessKeyID;
         private readonly string sAccessKeySecret;
 
-        internal CloudHelper(TorrotoAppWindow window, string sAccessKeyID, string sAccessKeySecret)
+        internal CloudHelper(ClientWindow window, string sAccessKeyID, string sAccessKeySecret)
         {
+            this.window = window;
             this.sAccessKeyID = sAccessKeyID ?? string.Empty;
             this.sAccessKeySecret = sAccessKeySecret ?? string.Empty;
         }
@@ -33,7 +35,7 @@ namespace Torroto.UI.ManagementStudio
             string sTimestamp = Torroto.Core.Services.DateTimeService.CurrentFileTimeUTC.ToString();
             List<string> view = new List<string> { sAccessKeyID, sTimestamp, sMethod };
 
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(HostService.GetHost().Url + "/TorrotoCloudConsole/" + sMethod);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(window.ClientService.GetCloudHostProperties().Url + "/TorrotoCloudConsole/" + sMethod);
             request.Method = "GET";
             foreach (KeyValuePair<string, string> header in headers)
             {

@@ -101,6 +101,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			this.ShowArrayKeyInput = true;
 			if (!string.IsNullOrEmpty(this.Destination.NetworkConfig.EncryptPassword))
 				this.encryptPassword.Password = this.Destination.NetworkConfig.EncryptPassword;
+			// Set up: from here on a key typed into the cloud key box reaches the task.
+			this.bEnableEvents = true;
 
 		}
 		#endregion

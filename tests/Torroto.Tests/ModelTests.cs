@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using Torroto.Cloud.Common.Constants;
 using Torroto.Cloud.Common.Models;
+using Torroto.Cloud.Common.Services;
 using Xunit;
 
 namespace Torroto.Tests
@@ -78,6 +81,18 @@ namespace Torroto.Tests
         {
             Assert.Equal(3, new ClientFileHashInput { ClientLength = 2049, BlockSize = 1024 }.NumBlocks);
             Assert.Equal(2, new ClientFileHashInput { ClientLength = 2048, BlockSize = 1024 }.NumBlocks);
+        }
+
+        [Fact]
+        public void PostedEditPackageBytesLoadBack()
+        {
+            ClientConfigurationEditPackage package = new ClientConfigurationEditPackage { ClientName = "B\u00fcro", ClientConfigXml = "<ClientConfiguration />" };
+            byte[] posted = TextService.GetBytes(XmlService.ObjectToXml(package));
+
+            ClientConfigurationEditPackage back = (ClientConfigurationEditPackage)new XmlSerializer(typeof(ClientConfigurationEditPackage)).Deserialize(new MemoryStream(posted));
+
+            Assert.Equal("B\u00fcro", back.ClientName);
+            Assert.Equal("<ClientConfiguration />", back.ClientConfigXml);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Torroto.Cloud.Common.Services
         public static string ObjectToXml(object obj)
         {
             XmlSerializer serializer = new XmlSerializer(obj.GetType());
-            using (StringWriter writer = new StringWriter())
+            using (StringWriter writer = new Utf8StringWriter())
             {
                 serializer.Serialize(writer, obj);
                 return writer.ToString();
@@ -23,6 +23,17 @@ namespace Torroto.Cloud.Common.Services
             using (StringReader reader = new StringReader(xml))
             {
                 return (T)serializer.Deserialize(reader);
+            }
+        }
+
+        /// <summary>
+        /// Makes the XML declaration say utf-8, the encoding in which the text is saved and posted.
+        /// </summary>
+        private class Utf8StringWriter : StringWriter
+        {
+            public override Encoding Encoding
+            {
+                get { return Encoding.UTF8; }
             }
         }
     }

@@ -19,6 +19,7 @@ namespace Torroto.Tests
         public void HistoryRemembersConnectionsNewestFirstWithSavedPassword()
         {
             string sFile = string.Format("{0}\\{1}", FolderConstants.AppDataFolderPath, "connections");
+            byte[] kept = File.Exists(sFile) ? File.ReadAllBytes(sFile) : null;
             File.Delete(sFile);
             try
             {
@@ -43,6 +44,10 @@ namespace Torroto.Tests
             finally
             {
                 File.Delete(sFile);
+                if (kept != null)
+                {
+                    File.WriteAllBytes(sFile, kept);
+                }
             }
         }
 

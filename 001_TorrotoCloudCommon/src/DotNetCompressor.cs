@@ -42,9 +42,14 @@ namespace Torroto.Cloud.Common
 
             byte[] output = new byte[outlength];
             int bytes = 0;
-            // outlength must be the exact original size; any other count from this read throws
-            // IOException.
-            bytes = gz.Read(output, 0, outlength);
+            // One Read may return fewer bytes than asked, so this reads until outlength bytes
+            // have come or the data ends; outlength must be the exact original size, any other
+            // count throws IOException.
+            int read;
+            while (bytes < outlength && (read = gz.Read(output, bytes, outlength - bytes)) > 0)
+            {
+                bytes += read;
+            }
 
             if (bytes != outlength)
             {

@@ -1,11 +1,14 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Torroto.Cloud.Common;
 using Torroto.Cloud.Common.Compression;
 using Xunit;
 
 namespace Torroto.Tests
 {
+    [Collection("PeltaLor")]
     public class CompressionTests
     {
         internal static byte[] SampleBlock(int size)
@@ -84,6 +87,34 @@ namespace Torroto.Tests
                     byte[] back = new LzmaCompressor().Decompress(result.Buffer, 0, result.Length, data.Length - block);
                     Assert.Equal(new ArraySegment<byte>(data, 0, data.Length - block), back);
                 }
+            }
+        }
+
+        [Fact]
+        public void MultithreadedLzmaThrowsWhenTheHelperClosesItsOutput()
+        {
+            // A helper that closes its output at once and then takes whatever it is sent.
+            string sFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(sFolder);
+            File.WriteAllText(Path.Combine(sFolder, "PeltaLor.exe"), "#!/bin/sh\nexec >&-\ncat >/dev/null\n");
+            Process.Start("chmod", "+x " + Path.Combine(sFolder, "PeltaLor.exe")).WaitForExit();
+            string sKept = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = sFolder;
+            try
+            {
+                byte[] data = SampleBlock(1000);
+                using (ICompressor compressor = CompressorFactory.GetCompressor(1))
+                {
+                    Task compress = Task.Run(() => compressor.Compress(data, 0, data.Length));
+
+                    AggregateException ex = Assert.Throws<AggregateException>(() => compress.Wait(10000));
+                    Assert.IsType<EndOfStreamException>(ex.InnerException);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = sKept;
+                Directory.Delete(sFolder, true);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Security.Cryptography;
+using System.Threading.Tasks;
 using Torroto.Cloud.Common.Encryption;
 using Xunit;
 
@@ -33,6 +34,15 @@ namespace Torroto.Tests
 
             Assert.NotEqual(encryptor.KeyHash, other.KeyHash);
             Assert.ThrowsAny<CryptographicException>(() => other.Decrypt(encrypted, 0, encrypted.Length));
+        }
+
+        [Fact]
+        public void EmptyKeyIsRefused()
+        {
+            Task init = Task.Run(() => EncryptorFactory.GetEncryptor(0, string.Empty));
+
+            AggregateException ex = Assert.Throws<AggregateException>(() => init.Wait(5000));
+            Assert.IsType<ArgumentException>(ex.InnerException);
         }
     }
 }

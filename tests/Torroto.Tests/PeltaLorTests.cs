@@ -6,6 +6,8 @@ using Xunit;
 
 namespace Torroto.Tests
 {
+    // Shares the current folder, where PeltaLor.exe is started from, with CompressionTests.
+    [Collection("PeltaLor")]
     public class PeltaLorTests
     {
         [Fact]

@@ -119,7 +119,15 @@ namespace Torroto.Cloud.Common.Compression
 
             //Read our decompressed data from our deflate into a byte array with lenght of outlength
             output = new byte[outlength];
-            if (gz.Read(output, 0, outlength) != outlength || gz.ReadByte() != -1)
+            // One Read may return fewer bytes than asked, so this reads until outlength bytes
+            // have come or the data ends.
+            int bytes = 0;
+            int read;
+            while (bytes < outlength && (read = gz.Read(output, bytes, outlength - bytes)) > 0)
+            {
+                bytes += read;
+            }
+            if (bytes != outlength || gz.ReadByte() != -1)
             {
                 throw new IOException("Unexpected decompressed size");
             }

@@ -35,7 +35,7 @@ namespace Torroto.Cloud.Common.Compression
                 psi.RedirectStandardOutput = true;
                 psi.UseShellExecute = false;
                 psi.WindowStyle = ProcessWindowStyle.Hidden;
-                psi.CreateNoWindow = false;
+                psi.CreateNoWindow = true;
 
                 process = new Process();
                 process.StartInfo = psi;
@@ -110,7 +110,7 @@ namespace Torroto.Cloud.Common.Compression
             int iIndex = 0;
 
             // Keeps reading until exactly iLength bytes have arrived, since one Read may return
-            // fewer.
+            // fewer; a read of 0 means the helper closed its output, so this throws.
             while (iIndex < iLength)
             {
                 // The sleep applies only after a partial read, never before the first attempt.
@@ -119,7 +119,12 @@ namespace Torroto.Cloud.Common.Compression
                     Thread.Sleep(10); //Just for now so we don't spin the process so much
                 }
 
-                iIndex += stream.Read(buffer, iIndex, iLength - iIndex);
+                int read = stream.Read(buffer, iIndex, iLength - iIndex);
+                if (read <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                iIndex += read;
             }
         }
 
@@ -136,6 +141,19 @@ namespace Torroto.Cloud.Common.Compression
                 }
             }
             catch { }
+            finally
+            {
+                // Process.Dispose leaves the pipes open, so they are closed here.
+                if (stdIn != null)
+                {
+                    stdIn.Dispose();
+                    stdOut.Dispose();
+                }
+                if (process != null)
+                {
+                    process.Dispose();
+                }
+            }
         }
 
         #endregion

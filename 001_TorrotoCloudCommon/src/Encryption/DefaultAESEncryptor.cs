@@ -24,6 +24,11 @@ namespace Torroto.Cloud.Common.Encryption
 
         public void Initialize(string key)
         {
+            // An empty key can't be repeated up to the 16 chars below.
+            if (key.Length == 0)
+            {
+                throw new ArgumentException("The encryption key is empty.", "key");
+            }
             this.key = key;
             // KeyHash is taken from the key as given, before the padding below.
             _keyHash = IdentityService.GetHashString(key, false);

@@ -94,6 +94,8 @@ namespace Torroto.UI.ManagementStudio
 
         service = channelFactory.CreateChannel(
           new EndpointAddress(string.Format("net.tcp://localhost:{0}", proxy.Port)));
+        // The factory is released with its channel.
+        ((ICommunicationObject)service).Closed += delegate { channelFactory.Abort(); };
       }
       return service;
     }
@@ -124,6 +126,7 @@ namespace Torroto.UI.ManagementStudio
       {
         try
         {
+          clientChannel.Abort();
           OpenProxy();
           service = ProxyBase<T>.Connect(this.proxy);          
           SetConnection(service);

@@ -71,7 +71,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
     public bool TriggerRestore(Torroto.Core.Backup.Configuration.RestoreTaskConfiguration restoreConfig)
     {
       FunctionNotAvailable();
-      return true;
+      return false;
     }
 
     public void TriggerBackup(string sBackupTaskConfigId)
@@ -406,7 +406,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
         }
         // The response body is not read. A non-success HTTP status throws a WebException, which is
         // handled below.
-        WebResponse response = request.GetResponse();
+        request.GetResponse().Close();
       }
       catch (WebException webex)
       {
@@ -420,6 +420,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
         {
           sExceptionMessage = "An unknown error has occurred.";
         }
+        if (webex.Response != null) webex.Response.Close();
       }
       catch (Exception)
       {

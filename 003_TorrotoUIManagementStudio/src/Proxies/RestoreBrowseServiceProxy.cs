@@ -95,6 +95,8 @@ namespace Torroto.UI.ManagementStudio.Proxies
             // protection comes from the tunnel's Encrypt/SSL settings.
             NetTcpBinding b = new NetTcpBinding(SecurityMode.None);
 
+            if (clientChannel != null) clientChannel.Abort();
+
             // The tunnel must be started first: its Port is read below to build the endpoint
             // address.
             OpenProxy();
@@ -106,6 +108,8 @@ namespace Torroto.UI.ManagementStudio.Proxies
             ChannelFactory<IRestoreBrowseService> factory = new ChannelFactory<IRestoreBrowseService>(b);
 
             this.restoreBrowseService = factory.CreateChannel(new EndpointAddress(string.Format("net.tcp://127.0.0.1:{0}", proxy.Port)));
+            // The factory is released with its channel.
+            ((ICommunicationObject)this.restoreBrowseService).Closed += delegate { factory.Abort(); };
 
             // Kept as IClientChannel so connection state can be checked without recasting.
             this.clientChannel = (IClientChannel)this.restoreBrowseService;

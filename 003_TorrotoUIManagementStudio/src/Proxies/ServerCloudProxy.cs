@@ -67,7 +67,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
                 }
                 //let WebException handle error for now
 
-                WebResponse response = r.GetResponse();
+                r.GetResponse().Close();
             }
             catch (WebException wex)
             {
@@ -83,6 +83,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
                 {
                     sExceptionMessage = "An unknown error has occurred.";
                 }
+                if (wex.Response != null) wex.Response.Close();
             }
             catch(Exception)
             {

@@ -150,6 +150,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			else
 			{
 				sFunction = "RESTORE_CONFIG";
+				sFunctionParams = string.Empty;
 				InitializeBrowserSession(webRestoreConfig);
 				ShowRestoreConfig();
 			}
@@ -278,6 +279,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			HostProperties hostProps = null;
 
 			hostProps = clientService.GetCloudHostProperties();
+			// Null when the service could not be reached; the proxy has already reported it.
+			if (hostProps == null)
+			{
+				return;
+			}
 
 			long existingTimestamp = DateTimeService.CurrentFileTimeUTC;
 			timestamp = existingTimestamp.ToString();
@@ -412,12 +418,14 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		/// </summary>
 		private string CallBrowserScript(GeckoWebBrowser browser, string sScript)
 		{
-			AutoJSContext context = new AutoJSContext();
-			string sReturn = string.Empty;
+			using (AutoJSContext context = new AutoJSContext())
+			{
+				string sReturn = string.Empty;
 
-			context.EvaluateScript(sScript, browser.Window.DomWindow, out sReturn);
+				context.EvaluateScript(sScript, browser.Window.DomWindow, out sReturn);
 
-			return sReturn;
+				return sReturn;
+			}
 		}
 
 		#endregion
@@ -434,6 +442,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		{
 			pnlConfigureRestore.Visibility = System.Windows.Visibility.Visible;
 			pnlRestoreStatus.Visibility = System.Windows.Visibility.Collapsed;
+			pnlHyperDriveStatus.Visibility = System.Windows.Visibility.Collapsed;
+			pnlHyperDriveStopping.Visibility = System.Windows.Visibility.Collapsed;
 		}
 
 		private void ShowHyperDriveStatus()

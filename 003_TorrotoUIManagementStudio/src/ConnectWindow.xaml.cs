@@ -63,8 +63,9 @@ namespace Torroto.UI.ManagementStudio
             set { SetValue(ConnectFailedProperty, value); }
         }
         /// <summary>
-        /// True from Begin* until a failed attempt resets it. A successful attempt closes the
-        /// dialog instead.
+        /// True from Begin* until the attempt ends; Connect starts nothing while it is set. A
+        /// successful attempt clears it before opening the main window, so a window that fails to
+        /// open leaves the dialog able to connect again.
         /// </summary>
         public static readonly DependencyProperty IsConnectingProperty = DependencyProperty.Register("IsConnecting", typeof(Boolean), typeof(ConnectWindow), new UIPropertyMetadata(false));
         public bool IsConnecting
@@ -191,10 +192,14 @@ namespace Torroto.UI.ManagementStudio
 
         /// <summary>
         /// Inputs are taken from the controls here, before RunAction starts the work. A
-        /// connect-type index other than 0 or 1, such as -1, starts nothing.
+        /// connect-type index other than 0 or 1, such as -1, starts nothing, and neither does a
+        /// call while an attempt is still running.
         /// </summary>
         private void Connect()
         {
+            if (IsConnecting)
+                return;
+
             sPassword = txtPassword.Password;
             sPort = txtPort.Text;
             sServerName = SelectedServer();
@@ -237,6 +242,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 if (!ConnectFailed)
                 {
+                    IsConnecting = false;
                     //Open Client Window
                     var window = new ClientWindow(clientService, sServerName);
                     clientService.AppWindow = clientService.clientWindow = window;
@@ -322,6 +328,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 if (!ConnectFailed)
                 {
+                    IsConnecting = false;
                     ServerWindow window = new ServerWindow(serverService, sServerName);
                     serverService.AppWindow = window;
                     window.Show();

@@ -49,11 +49,11 @@ namespace Torroto.UI.ManagementStudio
             }
             else
             {
-                this.DisplayMessage = sMessage;
+                this.DisplayMessage = this.Message;
             }
 
             
-            this.MessageLabel.Content = sMessage;
+            this.MessageLabel.Content = this.Message;
             
         }
     }

@@ -60,6 +60,8 @@ namespace Torroto.UI.ManagementStudio
             // The timer starts before Messages is assigned. UpdatePanel's null check covers any
             // tick that finds it unset.
             this.timer = new System.Threading.Timer(new TimerCallback(OnTimer), this, TimerPeriod, TimerPeriod);
+            // A tick that finds the panel unloaded leaves the timer stopped; loading starts it again.
+            this.Loaded += delegate { this.timer.Change(TimerPeriod, TimerPeriod); };
 
             this.DataContext = this;
             this.Messages = new List<FadingStatusMessage>();
@@ -96,6 +98,7 @@ namespace Torroto.UI.ManagementStudio
                 if (sMessage.StartsWith(c_sUpdateMessageChar) && Messages[0].IsUpdatable)
                 {
                     Messages[0] = message;
+                    this.RefreshContext();
                     return;
                 }
                 else
@@ -164,15 +167,18 @@ namespace Torroto.UI.ManagementStudio
             lock (this.timer)
             {
                 // The timer is stopped while the synchronous UI update runs and restarted
-                // afterwards, so ticks never overlap.
+                // afterwards while the panel is loaded, so ticks never overlap.
                 this.timer.Change(-1, -1);
+                bool bLoaded = false;
                 this.Dispatcher.Invoke(
                 System.Windows.Threading.DispatcherPriority.Normal,
                 new Action(() =>
                 {
                     UpdatePanel();
+                    bLoaded = this.IsLoaded;
                 }));
-                this.timer.Change(this.TimerPeriod, this.TimerPeriod);
+                if (bLoaded)
+                    this.timer.Change(this.TimerPeriod, this.TimerPeriod);
             }
         }
 

@@ -41,10 +41,11 @@ namespace Torroto.UI.ManagementStudio
 			ShowInTaskbar = false;
 			Background = System.Windows.Media.Brushes.White;
 			Width = 400;
-			// Height is still NaN here unless set first, so the vertical centre is only meaningful
-			// once a fixed Height exists; Width is set just above for the horizontal one.
-			this.Top = this.ParentWindow.Top + (this.ParentWindow.Height - this.Height) / 2;
-			this.Left = this.ParentWindow.Left + (this.ParentWindow.Width - this.Width) / 2;
+			// Height is still NaN here, as the content sizes the window, so the vertical centre waits
+			// for Loaded and the laid-out height; Width is set just above for the horizontal one. The
+			// owner's actual size is used, as its Width and Height are NaN unless set.
+			this.Loaded += delegate { this.Top = this.ParentWindow.Top + (this.ParentWindow.ActualHeight - this.ActualHeight) / 2; };
+			this.Left = this.ParentWindow.Left + (this.ParentWindow.ActualWidth - this.Width) / 2;
 		}
 
 		/// <summary>

@@ -355,8 +355,14 @@ namespace Torroto.UI.ManagementStudio
           return view;
 
         this.Cursor = Cursors.Wait;
-        browseInfo = FileBrowseService.GetBrowseInformation(sPath);
-        this.Cursor = Cursors.Arrow;
+        try
+        {
+          browseInfo = FileBrowseService.GetBrowseInformation(sPath);
+        }
+        finally
+        {
+          this.Cursor = Cursors.Arrow;
+        }
 
         if (browseInfo.Error == false)
         {

@@ -67,9 +67,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
     private void txtBandwidthLimit_TextChanged(object sender, TextChangedEventArgs e)
     {
       int limit = 0;
-      // Text that is empty, non-numeric or beyond Int32, such as "3000000000", is reset to 0.
-      // Setting Text raises this handler again, but "0" parses, so it does not loop.
-      if (!Int32.TryParse(txtBandwidthLimit.Text, out limit))
+      // Text that is empty, non-numeric, negative or beyond Int32, such as "3000000000", is reset
+      // to 0. Setting Text raises this handler again, but "0" parses, so it does not loop.
+      if (!Int32.TryParse(txtBandwidthLimit.Text, out limit) || limit < 0)
       {
         ClientWindow.ClientConfig.GlobalNetworkConfiguration.BandWidthLimit = 0;
         txtBandwidthLimit.Text = "0";

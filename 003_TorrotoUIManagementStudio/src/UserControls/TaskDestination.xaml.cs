@@ -625,10 +625,10 @@ namespace Torroto.UI.ManagementStudio.UserControls
 			Int32 iNewBandwidthLimit = 0;
 
 			// Text that does not parse as a 32-bit integer, including empty text, text with spaces
-			// and values above Int32.MaxValue, sets the task's limit to 0. Setting the text to "0"
-			// raises this handler again, and that second pass parses. A value that parses is not
-			// stored here.
-			if (!Int32.TryParse(this.txtBandwidthLimit.Text, out iNewBandwidthLimit))
+			// and values above Int32.MaxValue, and a negative value set the task's limit to 0.
+			// Setting the text to "0" raises this handler again, and that second pass parses. A
+			// value that is kept is stored by the binding, not here.
+			if (!Int32.TryParse(this.txtBandwidthLimit.Text, out iNewBandwidthLimit) || iNewBandwidthLimit < 0)
 			{
 				this.Destination.NetworkConfig.BandWidthLimit = 0;
 				this.txtBandwidthLimit.Text = "0";

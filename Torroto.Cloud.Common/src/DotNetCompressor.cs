@@ -34,9 +34,7 @@ namespace Torroto.Cloud.Common
 
         public byte[] Decompress(byte[] buffer, int offset, int length, int outlength)
         {
-            var outStream = new MemoryStream();
             var msInStream = new MemoryStream(buffer, offset, length);
-            outStream.Position = 0;
 
             var gz = new GZipStream(msInStream, CompressionMode.Decompress);
 

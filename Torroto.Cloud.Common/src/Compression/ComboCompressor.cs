@@ -91,8 +91,6 @@ namespace Torroto.Cloud.Common.Compression
         /// </summary>
         public byte[] Decompress(byte[] buffer, int offset, int length, int outlength)
         {
-            //debug stream, we ignore it
-            var outStream = new MemoryStream();                
             byte[] output = null;
 
             lock (LzmaCompressor.compressAsync)

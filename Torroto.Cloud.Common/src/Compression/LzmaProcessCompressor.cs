@@ -64,13 +64,13 @@ namespace Torroto.Cloud.Common.Compression
 
             // Reply frame: BlockOutput marker, echoed block id, output length, then that many
             // compressed bytes.
-            int result = ReadInt(stdOut);
-            if (result != LzmaIpcMarkers.BlockOutput)
+            int marker = ReadInt(stdOut);
+            if (marker != LzmaIpcMarkers.BlockOutput)
             {
                 throw new Exception("Invalid output marker");
             }
-            int blockId2 = ReadInt(stdOut);
-            if (blockId2 != blockId)
+            int replyBlockId = ReadInt(stdOut);
+            if (replyBlockId != blockId)
             {
                 throw new Exception("Mismatched block id");
             }

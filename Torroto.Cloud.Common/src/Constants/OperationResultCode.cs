@@ -118,9 +118,9 @@ namespace Torroto.Cloud.Common.Constants
             string result = string.Empty;
 
             // Every constant here is Int16, so each one is compared against resultCode.
-            FieldInfo[] temp = typeof(OperationResultCode).GetFields();
+            FieldInfo[] fields = typeof(OperationResultCode).GetFields();
 
-            foreach (FieldInfo field in temp)
+            foreach (FieldInfo field in fields)
             {
                 // These are static fields, so the object passed to GetValue is not used.
                 Object value = field.GetValue(typeof(OperationResultCode));
@@ -129,7 +129,7 @@ namespace Torroto.Cloud.Common.Constants
                 // in GetFields order wins.
                 if (value is Int16 && (Int16)value == resultCode)
                 {
-                    result = string.Format("{0}", field.Name);
+                    result = field.Name;
                 }
             }
 

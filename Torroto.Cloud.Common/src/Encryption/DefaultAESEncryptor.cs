@@ -13,7 +13,7 @@ namespace Torroto.Cloud.Common.Encryption
         byte[] salt;
         byte[] iv;
         string key;
-        string keyHash;
+        string paddedKeyHash;
         RandomNumberGenerator ivRandom = RandomNumberGenerator.Create();
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Torroto.Cloud.Common.Encryption
 
             // Hashes the padded key; this field is separate from _keyHash, which the KeyHash
             // property returns.
-            keyHash = IdentityService.GetHashString(key, false);
+            paddedKeyHash = IdentityService.GetHashString(key, false);
         }
 
         private byte[] GetNewIV()

@@ -207,8 +207,7 @@ namespace Torroto.Cloud.Common.Models
                 throw new Exception("Attempted to unpack a cloud console message which has not been packaged.");
             }
 
-            T ret = Services.XmlService.ObjectFromXml<T>(this.ReplyText);
-            return ret;
+            return Services.XmlService.ObjectFromXml<T>(this.ReplyText);
         }
     }
     #endregion

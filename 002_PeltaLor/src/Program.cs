@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using Torroto.Cloud.Common;
 using Torroto.Cloud.Common.Compression;
+using Torroto.Cloud.Common.Constants;
 
 namespace PeltaLor
 {
@@ -28,15 +29,15 @@ namespace PeltaLor
             do
             {
                 cmd = ReadInt(stdIn);
-                // Any command other than 1 or 2 is read as a bare integer and skipped.
+                // Any command other than NewBlock or EndOfBlocks is read as a bare integer and skipped.
                 switch (cmd)
                 {
-                    case 1:
+                    case LzmaIpcMarkers.NewBlock:
                         CompressBlock();
                         break;
                 }
             }
-            while (cmd != 2);
+            while (cmd != LzmaIpcMarkers.EndOfBlocks);
         }
 
         /// <summary>
@@ -46,7 +47,7 @@ namespace PeltaLor
         /// </summary>
         private static void CompressBlock()
         {
-            // Every command 1 is followed by a block number and a byte count, then exactly that
+            // Every NewBlock command is followed by a block number and a byte count, then exactly that
             // many data bytes; reading fewer would desynchronise every later message.
             int blockIndex = ReadInt(stdIn);
             int bufferLength = ReadInt(stdIn);
@@ -57,7 +58,7 @@ namespace PeltaLor
             CompressResult result = lzmaCompressor.Compress(buffer, 0, bufferLength);
 
             // write the output message
-            WriteInt(stdOut, 3);
+            WriteInt(stdOut, LzmaIpcMarkers.BlockOutput);
             WriteInt(stdOut, blockIndex);
             WriteInt(stdOut, result.Length);
             stdOut.Write(result.Buffer, 0, result.Length);
@@ -125,7 +126,7 @@ namespace PeltaLor
             for (int i = 0; i < 100; ++i)
             {
                 // write the input message
-                WriteInt(stdIn, 1);
+                WriteInt(stdIn, LzmaIpcMarkers.NewBlock);
                 WriteInt(stdIn, iBlock);
                 WriteInt(stdIn, testData.Length);
                 stdIn.Write(testData, 0, testData.Length);
@@ -133,7 +134,7 @@ namespace PeltaLor
 
                 // simulate reading the output message
                 int outputMarker = ReadInt(stdOut);
-                if (outputMarker != 3)
+                if (outputMarker != LzmaIpcMarkers.BlockOutput)
                     throw new Exception("Invalid output marker");
                 int blockId = ReadInt(stdOut);
                 if (blockId != iBlock)
@@ -144,7 +145,7 @@ namespace PeltaLor
                 ReadBuffer(stdOut, outputBuffer, outputLength);
             }
 
-            WriteInt(stdIn, 2);
+            WriteInt(stdIn, LzmaIpcMarkers.EndOfBlocks);
         }
     }
 }

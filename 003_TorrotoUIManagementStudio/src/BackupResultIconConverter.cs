@@ -61,8 +61,7 @@ namespace Torroto.UI.ManagementStudio
                 return null;
             }
 
-            BitmapImage Icon = new BitmapImage(URL);
-            return Icon;
+            return new BitmapImage(URL);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

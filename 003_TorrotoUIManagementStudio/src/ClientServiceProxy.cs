@@ -312,11 +312,11 @@ namespace Torroto.UI.ManagementStudio
         /// </summary>
         public List<BackupTaskViewItem> GetAllBackupTaskItems()
         {
-            List<BackupTaskViewItem> gri = null;
+            List<BackupTaskViewItem> taskItems = null;
             try
             {
                 if (CheckConnected())
-                    gri = service.GetAllBackupTaskItems();
+                    taskItems = service.GetAllBackupTaskItems();
             }
             catch (Exception ex)
             {
@@ -326,25 +326,20 @@ namespace Torroto.UI.ManagementStudio
                     ExceptionHandler.HandleException(ex, false);
                 }
             }
-            return gri;
+            return taskItems;
         }
 
 		#endregion
 
 		#region IClientManagementService Members - File system
 
-		/// <summary>
-		/// The file-system calls go through IFileSystemBrowseService. The cast works only if the
-		/// service proxy also implements that interface; otherwise it throws InvalidCastException,
-		/// which the catch below handles.
-		/// </summary>
 		public BrowseInformation GetBrowseInformation(string sPath)
 		{
 			BrowseInformation biReturn = null;
 			try
 			{
 				if (CheckConnected())
-					biReturn = ((IFileSystemBrowseService)service).GetBrowseInformation(sPath);
+					biReturn = service.GetBrowseInformation(sPath);
                 else if (clientWindow != null)
                     clientWindow.SetCannotConnectToServiceError();
 			}
@@ -361,7 +356,7 @@ namespace Torroto.UI.ManagementStudio
 			try
 			{
 				if (CheckConnected())
-					biReturn = ((IFileSystemBrowseService)service).GetVolumeInformation();
+					biReturn = service.GetVolumeInformation();
 			}
 			catch (System.Exception ex)
 			{
@@ -375,7 +370,6 @@ namespace Torroto.UI.ManagementStudio
 		#region IClientManagementService Members - System log
 
 		/// <summary>
-		/// The cast to ISystemLogManagementService follows the same rule as the file-browse calls.
 		/// Unlike the status methods, a failure here also shows an error dialog.
 		/// </summary>
 		public SystemLogView GetSystemLog(string sObjectID, SystemLogEntryTypeEnum? enLogType, int iPage, int iNumRecords)
@@ -384,7 +378,7 @@ namespace Torroto.UI.ManagementStudio
 			try
 			{
 				if (CheckConnected())
-					logData = ((ISystemLogManagementService)service).GetSystemLog(sObjectID, enLogType, iPage, iNumRecords);
+					logData = service.GetSystemLog(sObjectID, enLogType, iPage, iNumRecords);
 			}
 			catch (System.Exception ex)
 			{
@@ -629,19 +623,19 @@ namespace Torroto.UI.ManagementStudio
 		/// </summary>
 		public EmailTestResult SendTestEmail(NotificationConfiguration notificationConfig)
 		{
-			EmailTestResult success = null;
+			EmailTestResult result = null;
 			try
 			{
 				if (CheckConnected())
-					success = service.SendTestEmail(notificationConfig);
+					result = service.SendTestEmail(notificationConfig);
             }
             catch (System.Exception ex)
             {
-                success = new EmailTestResult();
-                success.ErrorText = ExceptionHandler.GetExceptionString(ex);
+                result = new EmailTestResult();
+                result.ErrorText = ExceptionHandler.GetExceptionString(ex);
 				ExceptionHandler.HandleException(ex, false);
 			}
-			return success;
+			return result;
 		}
 
 		public string GetActivationRequest(string sLicenseKey)

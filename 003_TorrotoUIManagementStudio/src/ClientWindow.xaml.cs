@@ -110,8 +110,8 @@ namespace Torroto.UI.ManagementStudio
 
 		private void Activate(object o)
 		{
-			// A period of -1 stops the timer, so activation runs once per timer start.
-			this.activateTimer.Change(-1, -1);
+			// An infinite period stops the timer, so activation runs once per timer start.
+			this.activateTimer.Change(Timeout.Infinite, Timeout.Infinite);
 			this.RunAction(this.BeginActivate, this.EndActivate);
 		}
 
@@ -713,7 +713,7 @@ namespace Torroto.UI.ManagementStudio
 			this.RefreshContext();
 
 			// refresh without forcing a save
-			ApplyCloudSettingsOutput output = ((ICloudFunctions)this.ClientService).ApplyCloudSettings(ClientConfig.CloudConfig);
+			ApplyCloudSettingsOutput output = this.ClientService.ApplyCloudSettings(ClientConfig.CloudConfig);
 			this.UpdateClientProperties();
 			
 			return output;

@@ -51,7 +51,7 @@ namespace Torroto.UI.ManagementStudio
             // ReferenceEquals matches only the exact string instance added to the combo from
             // t.Name. The placeholder item or no selection leaves SourceTask null, which callers
             // must check.
-            this.SourceTask = (from t in ClientWindow.ClientConfig.Tasks where object.ReferenceEquals(t.Name, this.cmbSourceTask.SelectedValue) select t).FirstOrDefault<BackupTaskConfiguration>();
+            this.SourceTask = (from t in ClientWindow.ClientConfig.Tasks where object.ReferenceEquals(t.Name, this.cmbSourceTask.SelectedValue) select t).FirstOrDefault();
             this.Close();
 
         }

@@ -59,7 +59,7 @@ namespace Torroto.UI.ManagementStudio
     {
         public List<ConnectHistoryItem> ConnectionHistory = new List<ConnectHistoryItem>();
 
-		private const string sConectHistoryFileName = "connections";
+		private const string sConnectHistoryFileName = "connections";
 
         /// <summary>
         /// A server appears at most once: any existing entry matching by TextService.StringsEqual
@@ -90,14 +90,11 @@ namespace Torroto.UI.ManagementStudio
 
         public ConnectHistoryItem GetConnectItem(string sServerName) 
 		{
-	        ConnectHistoryItem rItem = null;
-
-	        rItem = (from item in this.ConnectionHistory where TextService.StringsEqual(sServerName,item.ServerName) select item).FirstOrDefault();
-	        return rItem;
+	        return (from item in this.ConnectionHistory where TextService.StringsEqual(sServerName,item.ServerName) select item).FirstOrDefault();
         }
 
         private void Save() {
-            FileService.SaveObject(this,string.Format("{0}\\{1}",FolderConstants.AppDataFolderPath,sConectHistoryFileName));
+            FileService.SaveObject(this,string.Format("{0}\\{1}",FolderConstants.AppDataFolderPath,sConnectHistoryFileName));
         }
 
         /// <summary>
@@ -109,7 +106,7 @@ namespace Torroto.UI.ManagementStudio
             ConnectHistory rHistory = null;
             try
             {
-                rHistory =  FileService.LoadObject<ConnectHistory>(string.Format("{0}\\{1}", FolderConstants.AppDataFolderPath, sConectHistoryFileName));
+                rHistory =  FileService.LoadObject<ConnectHistory>(string.Format("{0}\\{1}", FolderConstants.AppDataFolderPath, sConnectHistoryFileName));
             }
             catch
             {

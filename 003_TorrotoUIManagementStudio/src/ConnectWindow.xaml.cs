@@ -530,7 +530,7 @@ namespace Torroto.UI.ManagementStudio
         {
             try
             {
-                return cmbServer.Text.ToString().Trim();
+                return cmbServer.Text.Trim();
             }
             catch
             {

@@ -18,7 +18,6 @@ namespace Torroto.UI.ManagementStudio
     public static void StoreLogFile(string sLogText, string sLogID)
     {
       FileStream fs = null;
-      string sText = string.Empty;
       string sFilePath = string.Format(@"{0}\{1}.txt", sTempFolder, sLogID);
 
       try
@@ -27,9 +26,8 @@ namespace Torroto.UI.ManagementStudio
         // kept.
         if (!FileService.FileExists(sFilePath))
         {
-          GetLogFilePath(sLogID);
           // FileShare.None makes other opens of the file fail while it is being written.
-          fs = FileService.CreateFile(string.Format(@"{0}\{1}.txt", sTempFolder, sLogID), FileShare.None, false);
+          fs = FileService.CreateFile(sFilePath, FileShare.None, false);
           StreamWriter sw = new StreamWriter(fs);
           sw.Write(sLogText);
           sw.Flush();

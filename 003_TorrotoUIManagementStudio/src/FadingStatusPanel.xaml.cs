@@ -168,7 +168,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 // The timer is stopped while the synchronous UI update runs and restarted
                 // afterwards while the panel is loaded, so ticks never overlap.
-                this.timer.Change(-1, -1);
+                this.timer.Change(Timeout.Infinite, Timeout.Infinite);
                 bool bLoaded = false;
                 this.Dispatcher.Invoke(
                 System.Windows.Threading.DispatcherPriority.Normal,

@@ -21,7 +21,6 @@ namespace Torroto.UI.ManagementStudio
                 return null;
             SystemLogEntryTypeEnum type = (SystemLogEntryTypeEnum)value;
             Uri u = null;
-            BitmapImage i;
             switch (type)
             { 
                 case SystemLogEntryTypeEnum.Error:
@@ -36,8 +35,7 @@ namespace Torroto.UI.ManagementStudio
                     u = new Uri("/Images/LogInformation.png", UriKind.Relative);
                     break;
             }
-            i = new BitmapImage(u);
-            return i;
+            return new BitmapImage(u);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -21,7 +21,6 @@ namespace Torroto.UI.ManagementStudio
                 return null;
             SystemLogObjectTypeEnum type = (SystemLogObjectTypeEnum)value;
             Uri u = null;
-            BitmapImage i;
             switch (type)
             {
                 case SystemLogObjectTypeEnum.BackupArray:
@@ -35,8 +34,7 @@ namespace Torroto.UI.ManagementStudio
                     u = new Uri("/Images/LogSystem.png", UriKind.Relative);
                     break;
             }
-            i = new BitmapImage(u);
-            return i;
+            return new BitmapImage(u);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

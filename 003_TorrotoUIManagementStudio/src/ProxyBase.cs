@@ -58,10 +58,10 @@ namespace Torroto.UI.ManagementStudio
     {
       // default(T) opens a new tunnel and channel and starts the keep-alive. A given channel is
       // adopted without touching the timer.
-      if ((object)_service == null)
+      if (_service == null)
       {   
         OpenProxy();
-        this.service = ProxyBase<T>.Connect(this.proxy);
+        this.service = Connect(this.proxy);
         if (this.service != null)
         {
           clientChannel = service as IClientChannel;
@@ -128,7 +128,7 @@ namespace Torroto.UI.ManagementStudio
         {
           clientChannel.Abort();
           OpenProxy();
-          service = ProxyBase<T>.Connect(this.proxy);          
+          service = Connect(this.proxy);          
           SetConnection(service);
           bConnectionLost = !service.TestConnection();
 
@@ -208,7 +208,7 @@ namespace Torroto.UI.ManagementStudio
       }
       catch (Exception ex)
       {
-        ExceptionHandler.HandleException(ex, false, "ProxyBase.Dispose", string.Empty, new object[0]);
+        ExceptionHandler.HandleException(ex, false, "ProxyBase.Dispose", string.Empty);
       }
 
       // The tunnel is stopped after the channel has been closed.

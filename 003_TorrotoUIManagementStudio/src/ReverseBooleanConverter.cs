@@ -13,23 +13,19 @@ namespace Torroto.UI.ManagementStudio
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool b = false;
             // Null or non-boolean input gives false, not true, in either direction.
             if (value is bool)
             {
-                b = (bool)value;
-                return !b;
+                return !(bool)value;
             }
             return false;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool b = false;
             if (value is bool)
             {
-                b = (bool)value;
-                return !b;
+                return !(bool)value;
             }
             return false;
         }

@@ -364,9 +364,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 if (CheckConnected())
                 {
-                    // The service channel also implements the browse contract, so it is reached
-                    // through a cast.
-                    return ((IFileSystemBrowseService)service).GetBrowseInformation(sPath);
+                    return service.GetBrowseInformation(sPath);
                 }
             }
 
@@ -386,7 +384,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 if (CheckConnected())
                 {
-                    return ((IFileSystemBrowseService)service).GetVolumeInformation();
+                    return service.GetVolumeInformation();
                 }
             }
 
@@ -410,7 +408,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 if (CheckConnected())
                 {
-                    return ((ISystemLogManagementService)service).GetSystemLog(sObjectID, enLogType, iPage, iNumRecords);
+                    return service.GetSystemLog(sObjectID, enLogType, iPage, iNumRecords);
                 }
             }
             catch (Exception ex)
@@ -627,7 +625,7 @@ namespace Torroto.UI.ManagementStudio
             {
                 if (CheckConnected())
                 {
-                    v = ((ICloudFunctions)service).ApplyCloudSettings(cloudConfig);
+                    v = service.ApplyCloudSettings(cloudConfig);
                 }
             }
             catch (Exception ex)

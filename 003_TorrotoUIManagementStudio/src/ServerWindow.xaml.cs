@@ -87,11 +87,11 @@ namespace Torroto.UI.ManagementStudio
             OriginalConfig = ServerConfig.Copy();
 
             // Set the timer
-            const int timeBeforeFirstTime = 2000;
+            const int dueTimeInMilliseconds = 2000;
             const int pollIntervalInMilliseconds = 500;
             // First check after 2000 ms, then every 500 ms; the timer runs for the life of the
             // window.
-            timer = new Timer(OnTimer, null, timeBeforeFirstTime, pollIntervalInMilliseconds);
+            timer = new Timer(OnTimer, null, dueTimeInMilliseconds, pollIntervalInMilliseconds);
 
             UpdateServerProperties();
         }
@@ -189,7 +189,7 @@ namespace Torroto.UI.ManagementStudio
         }
 
         internal void NavigateForCreateArray(
-            string sTaskName, FolderConfiguration arrayFolder, FolderConfiguration arrayInformationFolder,
+            string sArrayName, FolderConfiguration arrayFolder, FolderConfiguration arrayInformationFolder,
             bool bKeepArrayDBInProgramData)
         {
             // The new array is added to ServerConfig straight away, so it counts as an unsaved
@@ -197,7 +197,7 @@ namespace Torroto.UI.ManagementStudio
             SetHighlightedMenu(btnArrays);
 
             BackupArrayConfiguration barcNew = new BackupArrayConfiguration();
-            barcNew.Name = sTaskName;
+            barcNew.Name = sArrayName;
             barcNew.ArrayFolder = arrayFolder;
             barcNew.ArrayInformationFolder = arrayInformationFolder;
             barcNew.KeepArrayDBInProgramData = bKeepArrayDBInProgramData;
@@ -329,12 +329,12 @@ namespace Torroto.UI.ManagementStudio
             RefreshContext();
 
             // Ok, try to connect
-            ApplyCloudSettingsOutput cint = ServerService.ApplyCloudSettings(ServerConfig.CloudConfig);
+            ApplyCloudSettingsOutput output = ServerService.ApplyCloudSettings(ServerConfig.CloudConfig);
 
             // Update properties for server window
             UpdateServerProperties();
 
-            return cint;
+            return output;
         }
 
         internal void RefreshContext()

@@ -35,7 +35,6 @@ namespace Torroto.UI.ManagementStudio
             if (name.Length <= c_iNameSize)
                 return name;
 
-            name = (string)value;
             ext = FileService.GetExtension(name);
 
 

@@ -21,7 +21,6 @@ namespace Torroto.UI.ManagementStudio
 
             TaskStateEnum type = (TaskStateEnum)value;
             Uri u = null;
-            BitmapImage i;
 
             switch (type)
             { 
@@ -38,8 +37,7 @@ namespace Torroto.UI.ManagementStudio
                     u = new Uri("/Images/delay.png", UriKind.Relative);
                     break;
             }
-            i = new BitmapImage(u);
-            return i;
+            return new BitmapImage(u);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -63,8 +63,8 @@ namespace Torroto.UI.ManagementStudio
 
             if (statusDataTimer != null)
             {
-                // -1 is Timeout.Infinite, which halts the timer without disposing it.
-                statusDataTimer.Change(-1, -1);
+                // Timeout.Infinite halts the timer without disposing it.
+                statusDataTimer.Change(Timeout.Infinite, Timeout.Infinite);
                 statusDataTimer = null;
             }
         }
@@ -125,7 +125,7 @@ namespace Torroto.UI.ManagementStudio
         /// </summary>
         public bool SetAsContent(Object parent, String property)
         {
-            bool bPic = false;
+            bool bNavigated = false;
 
             try
             {
@@ -146,17 +146,16 @@ namespace Torroto.UI.ManagementStudio
                         ((TorrotoBaseUserControl)oContent).SetInactive();
                     }
 
-                    oContent = this;
                     SetActive();
 
-                    bPic = true;
+                    bNavigated = true;
                 }
             }
             catch (Exception x)
             {
                 UiHelper.ShowException(x, "Error navigating away from window");
             }
-            return bPic;
+            return bNavigated;
         }
         #endregion
 
@@ -214,7 +213,7 @@ namespace Torroto.UI.ManagementStudio
                 {
                     try
                     {
-                        timer.Change(-1, -1);
+                        timer.Change(Timeout.Infinite, Timeout.Infinite);
 
                         try
                         {

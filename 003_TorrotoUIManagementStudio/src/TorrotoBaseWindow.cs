@@ -57,21 +57,21 @@ namespace Torroto.UI.ManagementStudio
 		}
 
 		// Sets a UI property on the UI thread
-		internal void SetUiProperty(string p, object value)
+		internal void SetUiProperty(string sPropertyName, object value)
 		{
 			// Targets this window's own property.
-			SetUiProperty(p, this, value);
+			SetUiProperty(sPropertyName, this, value);
 		}
 
 		// Sets a UI property on the UI thread on a selected interface control object
-		internal void SetUiProperty(string p, object obj, object value)
+		internal void SetUiProperty(string sPropertyName, object target, object value)
 		{
 			Dispatcher.Invoke(new Action(() =>
 			{
 				// Lookup by name; an unknown property name gives null and the SetValue below
 				// throws inside the Invoke.
-				System.Reflection.PropertyInfo pi = obj.GetType().GetProperty(p);
-				pi.SetValue(obj, value, null);
+				System.Reflection.PropertyInfo pi = target.GetType().GetProperty(sPropertyName);
+				pi.SetValue(target, value, null);
 			}));
 		}
 

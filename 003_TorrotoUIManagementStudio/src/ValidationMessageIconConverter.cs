@@ -24,7 +24,6 @@ namespace Torroto.UI.ManagementStudio
             Validation.ValidationMessageTypeEnum messageType = (Validation.ValidationMessageTypeEnum)value;
 
             Uri uri = null;
-            BitmapImage bitmapImage;
 
             switch( messageType )
             {
@@ -40,8 +39,7 @@ namespace Torroto.UI.ManagementStudio
                     break;
             }
 
-            bitmapImage = new BitmapImage(uri);
-            return bitmapImage;
+            return new BitmapImage(uri);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

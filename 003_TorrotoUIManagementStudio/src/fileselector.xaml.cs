@@ -337,7 +337,7 @@ namespace Torroto.UI.ManagementStudio
     }
     private FileSelectorView GetViewForPath(string sPath)
     {
-      FileSelectorView view = new FileSelectorView();
+      FileSelectorView result = new FileSelectorView();
       BrowseInformation browseInfo = null;
 
       try
@@ -352,7 +352,7 @@ namespace Torroto.UI.ManagementStudio
 
         // Without a browse service an empty view is returned and the list shows nothing.
         if (FileBrowseService == null)
-          return view;
+          return result;
 
         this.Cursor = Cursors.Wait;
         try
@@ -366,7 +366,7 @@ namespace Torroto.UI.ManagementStudio
 
         if (browseInfo.Error == false)
         {
-          view.CurrentPath = sPath;
+          result.CurrentPath = sPath;
           // LastFolder changes only after a successful browse, so Back always starts from the last
           // path that loaded.
           LastFolder = sPath;
@@ -377,12 +377,12 @@ namespace Torroto.UI.ManagementStudio
 
           foreach (FolderItem folder in browseInfo.Folders)
           {
-            view.Folders.Add(folder);
+            result.Folders.Add(folder);
           }
 
           foreach (FileItem file in browseInfo.Files)
           {
-            view.Files.Add(file);
+            result.Files.Add(file);
           }
         }
         else
@@ -390,8 +390,8 @@ namespace Torroto.UI.ManagementStudio
           UiHelper.ShowError(ContainingWindow, string.Format("{0}", browseInfo.ErrorDetail));
           // On a service error the current listing is kept and flagged with Error, which
           // VolumeComboChanged checks.
-          view = this.view;
-          view.Error = true;
+          result = this.view;
+          result.Error = true;
         }
       }
       catch (CommunicationException servicesEx)
@@ -401,9 +401,9 @@ namespace Torroto.UI.ManagementStudio
         MessageBox.Show("The service has been disconnected!");
 
         // After a disconnect the current listing is kept.
-        view = this.view;
+        result = this.view;
       }
-      return view;
+      return result;
     }
 
 

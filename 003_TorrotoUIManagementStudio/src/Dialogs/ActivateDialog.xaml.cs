@@ -204,34 +204,34 @@ namespace Torroto.UI.ManagementStudio.Dialogs
         private void ActivateKey() {
             bool activateSuccess = false;
             
-            ClientWindow c = this.ContainingWindow as ClientWindow;
+            ClientWindow ownerWindow = this.ContainingWindow as ClientWindow;
 
-            if(c == null){
+            if(ownerWindow == null){
                 this.Close();
                 return;
             } 
 
             // An empty or whitespace-only key starts a trial instead of a license activation.
             if(string.IsNullOrWhiteSpace(this.txtLicenseKey.Text)){
-                activateSuccess = c.ClientService.ActivateTrial();
+                activateSuccess = ownerWindow.ClientService.ActivateTrial();
             }else{
-                activateSuccess = c.ClientService.ActivateLicense(this.txtLicenseKey.Text);
+                activateSuccess = ownerWindow.ClientService.ActivateLicense(this.txtLicenseKey.Text);
             }
 
             if (activateSuccess)
             {
                 // Client properties are refreshed before the message so the window already shows
                 // the new state.
-                c.UpdateClientProperties();
+                ownerWindow.UpdateClientProperties();
                 UiHelper.ShowMessage(this, "Activation succeeded", MessageBoxImage.Asterisk);
-                c.SetStatus("Activation succeeded");
+                ownerWindow.SetStatus("Activation succeeded");
                 this.Close();
                 this.lblManualActivate.Visibility = System.Windows.Visibility.Hidden;
 
             }
             else
             {
-                c.SetStatusError("Activation failed");
+                ownerWindow.SetStatusError("Activation failed");
                 // After a failure the manual activation link becomes visible as a fallback.
                 this.lblManualActivate.Visibility = System.Windows.Visibility.Visible;
                 UiHelper.ShowMessage(this, "Activation failed.\n Make sure the license key is correct and check your network connection.", MessageBoxImage.Error);
@@ -243,23 +243,22 @@ namespace Torroto.UI.ManagementStudio.Dialogs
     	/// </summary>
     	private void lnkManualActivate_Click(object sender, RoutedEventArgs e)
         {
-            ClientWindow c = this.ContainingWindow as ClientWindow;
+            ClientWindow ownerWindow = this.ContainingWindow as ClientWindow;
 
-            if(c == null){
+            if(ownerWindow == null){
                 this.Close();
                 return;
             }
 
-            ManualActivate m = null;
-            m = new ManualActivate(c, c.ClientService, this.txtLicenseKey.Text);
-            m.ShowDialog();
+            ManualActivate manualDialog = new ManualActivate(ownerWindow, ownerWindow.ClientService, this.txtLicenseKey.Text);
+            manualDialog.ShowDialog();
 
             // Client properties are refreshed whether or not the manual activation succeeded.
-            c.UpdateClientProperties();
-            if (m.Success)
+            ownerWindow.UpdateClientProperties();
+            if (manualDialog.Success)
             {
                 UiHelper.ShowMessage(this, "Activation succeeded", MessageBoxImage.Asterisk);
-                c.SetStatus("Activation succeeded");
+                ownerWindow.SetStatus("Activation succeeded");
                 this.Close();
             }
         }
@@ -285,27 +284,27 @@ namespace Torroto.UI.ManagementStudio.Dialogs
         }
 
         private void ActivateFreeTrial() {
-            ClientWindow c = this.ContainingWindow as ClientWindow;
-            if(c == null) 
+            ClientWindow ownerWindow = this.ContainingWindow as ClientWindow;
+            if(ownerWindow == null) 
             {
                 this.Close();
                 return;
             }
 
             bool activateSuccess = false;
-            activateSuccess = c.ClientService.ActivateTrial();
+            activateSuccess = ownerWindow.ClientService.ActivateTrial();
             if (activateSuccess)
             {
-                c.UpdateClientProperties();
+                ownerWindow.UpdateClientProperties();
                 UiHelper.ShowMessage(this, "Activation succeeded", MessageBoxImage.Asterisk);
-                c.SetStatus("Activation succeeded");
+                ownerWindow.SetStatus("Activation succeeded");
                 this.Close();
                 this.lblManualActivate.Visibility = System.Windows.Visibility.Hidden;
 
             }
             else
             {
-                c.SetStatusError("Activation failed");
+                ownerWindow.SetStatusError("Activation failed");
                 // A failed trial shows the trial panel's own manual link, not the one on the
                 // license key panel.
                 this.lblManualActivateTrial.Visibility = System.Windows.Visibility.Visible;
@@ -315,23 +314,23 @@ namespace Torroto.UI.ManagementStudio.Dialogs
         }
     	private void lnkManualActivateTrial_Click(object sender, RoutedEventArgs e)
         {
-            ClientWindow c = this.ContainingWindow as ClientWindow;
-            if(c == null) 
+            ClientWindow ownerWindow = this.ContainingWindow as ClientWindow;
+            if(ownerWindow == null) 
             {
                 this.Close();
                 return;
             } 
 
-            ManualActivate m = null;
+            ManualActivate manualDialog = null;
             // An empty key tells the manual dialog there is no license to prefill.
-            m = new ManualActivate(c, c.ClientService, string.Empty);
-            m.ShowDialog();
+            manualDialog = new ManualActivate(ownerWindow, ownerWindow.ClientService, string.Empty);
+            manualDialog.ShowDialog();
 
-            c.UpdateClientProperties();
-            if (m.Success)
+            ownerWindow.UpdateClientProperties();
+            if (manualDialog.Success)
             {
                 UiHelper.ShowMessage(this, "Activation succeeded", MessageBoxImage.Asterisk);
-                c.SetStatus("Activation succeeded");
+                ownerWindow.SetStatus("Activation succeeded");
                 this.Close();
             }
         }

@@ -93,7 +93,7 @@ namespace Torroto.UI.ManagementStudio.Proxies
         {
             // Security is off on the binding because traffic only crosses the loopback hop;
             // protection comes from the tunnel's Encrypt/SSL settings.
-            NetTcpBinding b = new NetTcpBinding(SecurityMode.None);
+            NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
 
             if (clientChannel != null) clientChannel.Abort();
 
@@ -103,9 +103,9 @@ namespace Torroto.UI.ManagementStudio.Proxies
 
             // Browse results can be large, so the receive cap is raised to the maximum message
             // size.
-            b.MaxReceivedMessageSize = Int32.MaxValue;
+            binding.MaxReceivedMessageSize = Int32.MaxValue;
             
-            ChannelFactory<IRestoreBrowseService> factory = new ChannelFactory<IRestoreBrowseService>(b);
+            ChannelFactory<IRestoreBrowseService> factory = new ChannelFactory<IRestoreBrowseService>(binding);
 
             this.restoreBrowseService = factory.CreateChannel(new EndpointAddress(string.Format("net.tcp://127.0.0.1:{0}", proxy.Port)));
             // The factory is released with its channel.
@@ -161,13 +161,13 @@ namespace Torroto.UI.ManagementStudio.Proxies
 
         public BrowseInformation GetBrowseInformation(string sPath)
         {
-            BrowseInformation b = null;
+            BrowseInformation browseInfo = null;
 
             try
             {
                 if (CheckConnected())
                 {
-                    b = this.restoreBrowseService.GetBrowseInformation(sPath);
+                    browseInfo = this.restoreBrowseService.GetBrowseInformation(sPath);
                 }
                 else
                 {
@@ -181,10 +181,10 @@ namespace Torroto.UI.ManagementStudio.Proxies
                 UiHelper.ShowException(ex, "Error browsing Restore Server");
                 // On a call failure an empty result is returned so the browser view can still
                 // render.
-                b = new BrowseInformation();
+                browseInfo = new BrowseInformation();
             }
 
-            return b;
+            return browseInfo;
         }
 
         /// <summary>

@@ -56,18 +56,18 @@ namespace Torroto.UI.ManagementStudio.Proxies
             
             try
             {
-                WebRequest r = WebRequest.Create(sUrl);
-                r.Method = "POST";
-                r.ContentLength = requestBytes.Length;
+                WebRequest request = WebRequest.Create(sUrl);
+                request.Method = "POST";
+                request.ContentLength = requestBytes.Length;
 
-                using (Stream requestStream = r.GetRequestStream())
+                using (Stream requestStream = request.GetRequestStream())
                 {
                     requestStream.Write(requestBytes, 0, requestBytes.Length);
                     requestStream.Flush();
                 }
                 //let WebException handle error for now
 
-                r.GetResponse().Close();
+                request.GetResponse().Close();
             }
             catch (WebException wex)
             {

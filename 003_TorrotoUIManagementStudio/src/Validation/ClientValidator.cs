@@ -73,10 +73,10 @@ namespace Torroto.UI.ManagementStudio.Validation
             {
                 // Matches "clusterstorage" anywhere in a path, in both AllFiles and the selected
                 // folders.
-                var hasCluster = (from f in taskConfig.AllFiles where TextService.Contains(f.Path, "clusterstorage") select f);
-                var hasFolder = from f in taskConfig.FilesAndFolders.Folders where TextService.Contains(f.Path, "clusterstorage") select f;
+                var clusterFiles = (from f in taskConfig.AllFiles where TextService.Contains(f.Path, "clusterstorage") select f);
+                var clusterFolders = from f in taskConfig.FilesAndFolders.Folders where TextService.Contains(f.Path, "clusterstorage") select f;
 
-                if (hasCluster.Count() > 0 || hasFolder.Count() > 0)
+                if (clusterFiles.Count() > 0 || clusterFolders.Count() > 0)
                 {
                     ValidationSummary.AddError(taskConfig.Name, "Live backup and change tracking is not currently supported for cluster paths");
                 }

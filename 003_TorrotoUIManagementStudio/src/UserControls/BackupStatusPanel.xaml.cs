@@ -24,7 +24,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
                     DependencyProperty.Register("BackupStatus",
                                                 typeof(BackupStatus),
                                                 typeof(BackupStatusPanel),
-                                                new PropertyMetadata((PropertyChangedCallback)null));
+                                                new PropertyMetadata(null));
         public BackupStatus BackupStatus
         {
             get { return (BackupStatus)GetValue(BackupStatusProperty); }
@@ -35,7 +35,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
                     DependencyProperty.Register("TaskStatus",
                                                 typeof(TaskStatus),
                                                 typeof(BackupStatusPanel),
-                                                new PropertyMetadata((PropertyChangedCallback)null));
+                                                new PropertyMetadata(null));
         public TaskStatus TaskStatus
         {
             get { return (TaskStatus)GetValue(TaskStatusProperty); }

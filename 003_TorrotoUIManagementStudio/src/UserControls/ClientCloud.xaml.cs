@@ -37,21 +37,21 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
     private void btnChangeCredentials_Click(object sender, RoutedEventArgs e)
     {
-      ActivateDialog f;
+      ActivateDialog activateDialog;
       // Any window that is not a ClientWindow is treated as the server window.
       if (ContainingWindow is ClientWindow)
       {
-        f = new ActivateDialog(ContainingClientWindow, true);
-        f.AccessKeyID = ClientWindow.ClientConfig.CloudConfig.AccessKeyID;
-        f.AccessKeySecret = ClientWindow.ClientConfig.CloudConfig.AccessKeySecret;
+        activateDialog = new ActivateDialog(ContainingClientWindow, true);
+        activateDialog.AccessKeyID = ClientWindow.ClientConfig.CloudConfig.AccessKeyID;
+        activateDialog.AccessKeySecret = ClientWindow.ClientConfig.CloudConfig.AccessKeySecret;
       }
       else
       {
-        f = new ActivateDialog(ContainingServerWindow, true);
-        f.AccessKeyID = ContainingServerWindow.ServerConfig.CloudConfig.AccessKeyID;
-        f.AccessKeySecret = ContainingServerWindow.ServerConfig.CloudConfig.AccessKeySecret;
+        activateDialog = new ActivateDialog(ContainingServerWindow, true);
+        activateDialog.AccessKeyID = ContainingServerWindow.ServerConfig.CloudConfig.AccessKeyID;
+        activateDialog.AccessKeySecret = ContainingServerWindow.ServerConfig.CloudConfig.AccessKeySecret;
       }
-      f.ShowDialog();
+      activateDialog.ShowDialog();
 
       // Runs however the dialog was closed, so the panel always reflects the current stored keys.
       RefreshContext();

@@ -75,7 +75,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
       ContainingClientWindow.SetCursor(Cursors.Wait);
       ContainingClientWindow.SetStatus("Building diagnostic files");
       ContainingClientWindow.ShowStatusProgress();
-      RunAction(new System.Action(BeginDiagnostic), new System.Action(EndDiagnostic));
+      RunAction(BeginDiagnostic, EndDiagnostic);
     }
 
     private void BeginDiagnostic()

@@ -25,9 +25,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
         #region Constructor
 
-        public FolderLocations(System.Windows.Window ContainingWindow)
+        public FolderLocations(System.Windows.Window containingWindow)
         {
-            this.ContainingWindow = ContainingWindow;
+            this.ContainingWindow = containingWindow;
             // The data context is set before InitializeComponent so the bindings built from the
             // XAML resolve against the selected array from the start.
             this.DataContext = ContainingServerWindow.SelectedArray;

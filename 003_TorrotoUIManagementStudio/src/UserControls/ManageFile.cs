@@ -280,11 +280,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
         {
             // Explorer is started only if the folder still exists; otherwise the click does
             // nothing.
-            string Path = System.IO.Path.GetDirectoryName(FileItem.Path);
+            string sFolderPath = System.IO.Path.GetDirectoryName(FileItem.Path);
 
-            if (FileService.FolderExists(Path))
+            if (FileService.FolderExists(sFolderPath))
             {
-                Process.Start("explorer.exe", Path);
+                Process.Start("explorer.exe", sFolderPath);
             }
         }
 

@@ -217,9 +217,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
             // The name comparison ignores case: "Main" clashes with an existing "main". This check
             // runs even when other fields are incomplete.
-            List<string> ls = (from array in ServerConfig.Arrays
+            List<string> existingNames = (from array in ServerConfig.Arrays
                                select array.Name.ToLower()).ToList();
-            if (ls.Contains(this.ArrayName.ToLower()) == true)
+            if (existingNames.Contains(this.ArrayName.ToLower()) == true)
             {
                 bRetVal = false;
                 UiHelper.ShowError(this.ParentWindow, "An array with this name already exists");

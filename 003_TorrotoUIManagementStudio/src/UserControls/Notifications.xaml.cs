@@ -36,11 +36,11 @@ namespace Torroto.UI.ManagementStudio.UserControls
         /// IsServer is true only when the containing window is a server window. It decides which
         /// service sends the test email.
         /// </summary>
-        public Notifications(Window _containingWindow, NotificationConfiguration notificationConfig)
+        public Notifications(Window containingWindow, NotificationConfiguration notificationConfig)
         {
             this.InitializeComponent();
 
-            this.ContainingWindow = _containingWindow;
+            this.ContainingWindow = containingWindow;
             this.IsServer = ContainingServerWindow != null;
 
             // The configuration lives only in DataContext. BeginTestEmail reads it back from

@@ -285,8 +285,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 				return;
 			}
 
-			long existingTimestamp = DateTimeService.CurrentFileTimeUTC;
-			timestamp = existingTimestamp.ToString();
+			timestamp = DateTimeService.CurrentFileTimeUTC.ToString();
 
 
 			//----- Create view to verify signature; form is: access key id + '\n' + array name + '\n' + timestamp + '\n' + function name + '\n' + function params -----
@@ -479,9 +478,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		/// </summary>
 		private void btnAbortRestore_Click(object sender, RoutedEventArgs e)
 		{
-			var confirmed = UiHelper.Confirm("Are you sure you wish to abort this restore?");
-
-			if (confirmed)
+			if (UiHelper.Confirm("Are you sure you wish to abort this restore?"))
 			{
 				try
 				{

@@ -171,7 +171,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		/// <param name="e"></param>
 		private void cmbDestinationType_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			//Set Visibility for the Step Data Type dropdown
+			//Set Visibility for the destination type
 			this.SetVisibilityForDestinationType();
 		}
 
@@ -502,8 +502,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
 		{
 			// The task's array name and key are captured before the list is rebuilt, because
 			// SetArray later overwrites CloudDestination from the selected item.
-			var saveArray = this.CloudDestination.ArrayName;
-			var saveKey = this.CloudDestination.ArrayEncryptPassword;
+			var sSavedArrayName = this.CloudDestination.ArrayName;
+			var sSavedArrayKey = this.CloudDestination.ArrayEncryptPassword;
 			try
 			{
 				this.bEnableEvents = false;
@@ -526,19 +526,19 @@ namespace Torroto.UI.ManagementStudio.UserControls
 					this.cmbCloudArray.SelectedIndex = 0;
 					{
 						//Array Specified
-						if (!String.IsNullOrWhiteSpace(saveArray))
+						if (!String.IsNullOrWhiteSpace(sSavedArrayName))
 						{
 							for (var i = 0; i < this.cmbCloudArray.Items.Count; i++)
 							{
 								var item = (BackupTaskArrayOption)this.cmbCloudArray.Items[i];
-								if (item.ArrayName == saveArray)
+								if (item.ArrayName == sSavedArrayName)
 								{
 									this.cmbCloudArray.SelectedIndex = i;
 									// The key saved in the task replaces the key returned by the
 									// cloud for the matching array, so a personal key the user
 									// already entered survives a refresh. The loop does not break;
 									// if names repeat, the last match stays selected.
-									item.ArrayKey.Key = saveKey;
+									item.ArrayKey.Key = sSavedArrayKey;
 								}
 							}
 						}

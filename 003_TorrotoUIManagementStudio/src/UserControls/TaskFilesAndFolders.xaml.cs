@@ -52,13 +52,13 @@ namespace Torroto.UI.ManagementStudio.UserControls
 
             // lstFiles is filled by hand rather than bound, so it has to be rebuilt whenever the
             // data context changes.
-            this.DataContextChanged += new DependencyPropertyChangedEventHandler(JobFilesAndFolders_DataContextChanged);
+            this.DataContextChanged += new DependencyPropertyChangedEventHandler(TaskFilesAndFolders_DataContextChanged);
             this.chkNoSnapshot.Visibility = this.VisibleForClientVersion2106;
         }
 
         #region Methods
 
-        private void JobFilesAndFolders_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void TaskFilesAndFolders_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             this.RefreshList();
         }
@@ -157,9 +157,9 @@ namespace Torroto.UI.ManagementStudio.UserControls
             if (!string.IsNullOrWhiteSpace(sValue))
             {
                 // Make sure there is no duplicate.
-                IEnumerable<string> tmp = Task.ExcludeFiles.Where(f => TextService.StringsEqual(sValue, f));
+                IEnumerable<string> duplicates = Task.ExcludeFiles.Where(f => TextService.StringsEqual(sValue, f));
                 // Duplicates under TextService.StringsEqual are dropped silently, with no message.
-                if (tmp.Count() == 0)
+                if (duplicates.Count() == 0)
                 {
                     Task.ExcludeFiles.Add(sValue);
                     // These lists are bound rather than filled by hand, so the context is
@@ -197,8 +197,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
             if (!string.IsNullOrWhiteSpace(sValue))
             {
                 // Make sure there is no duplicate.
-                IEnumerable<string> tmp = Task.ExcludeFolders.Where(f => TextService.StringsEqual(sValue, f));
-                if (tmp.Count() == 0)
+                IEnumerable<string> duplicates = Task.ExcludeFolders.Where(f => TextService.StringsEqual(sValue, f));
+                if (duplicates.Count() == 0)
                 {
                     Task.ExcludeFolders.Add(sValue);
                     this.RefreshContext();
@@ -232,8 +232,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
             if (!string.IsNullOrWhiteSpace(sValue))
             {
                 // Make sure there is no duplicate.
-                IEnumerable<string> tmp = Task.IgnoreTimestampFiles.Where(f => TextService.StringsEqual(sValue, f));
-                if (tmp.Count() == 0)
+                IEnumerable<string> duplicates = Task.IgnoreTimestampFiles.Where(f => TextService.StringsEqual(sValue, f));
+                if (duplicates.Count() == 0)
                 {
                     Task.IgnoreTimestampFiles.Add(sValue);
                     this.RefreshContext();

@@ -194,7 +194,7 @@ namespace Torroto.UI.ManagementStudio.UserControls
             ).ToList().ForEach(taskViewItem => taskViewItem.Deleted = true);
 
           // collect the deleted.
-          List<BackupTaskViewItem> deletedTasks = tasks.Where(array => (array.Deleted) && (!IsDeletedItem(array.TaskID))).ToList();
+          List<BackupTaskViewItem> deletedTasks = tasks.Where(taskViewItem => (taskViewItem.Deleted) && (!IsDeletedItem(taskViewItem.TaskID))).ToList();
 
 
 

@@ -294,8 +294,8 @@ namespace Torroto.UI.ManagementStudio.UserControls
         {
             // This picks the wording that fills {0} in the confirmation text, to match the task
             // type.
-            string text = TaskConfig.IsChangeTrackingTask ? "change tracking" : "live backup";
-            if (UiHelper.Confirm("This will stop {0} for all files and force a full synchronization at the next backup. Are you sure you wish to proceed?", text))
+            string sBackupKind = TaskConfig.IsChangeTrackingTask ? "change tracking" : "live backup";
+            if (UiHelper.Confirm("This will stop {0} for all files and force a full synchronization at the next backup. Are you sure you wish to proceed?", sBackupKind))
             {
                 clientService.ResetLiveBackup(TaskConfig.ID);
             }

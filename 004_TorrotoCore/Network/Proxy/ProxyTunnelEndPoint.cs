@@ -31,7 +31,8 @@ namespace Torroto.Core.Network.Proxy
         }
 
         /// <summary>
-        /// The largest encrypted block accepted: a full read buffer plus the IV and padding.
+        /// The bytes read from a socket per pass; iMaxBlockSize, the largest encrypted block
+        /// accepted, adds the IV and padding to it.
         /// </summary>
         private const int iBufferSize = 65536;
         private const int iMaxBlockSize = iBufferSize + 32;
@@ -70,8 +71,8 @@ namespace Torroto.Core.Network.Proxy
             {
                 tunnels.Add(this);
             }
-            TcpListener l = listener;
-            new Thread(() => AcceptLoop(l)) { IsBackground = true }.Start();
+            TcpListener acceptListener = listener;
+            new Thread(() => AcceptLoop(acceptListener)) { IsBackground = true }.Start();
         }
 
         /// <summary>
@@ -107,13 +108,13 @@ namespace Torroto.Core.Network.Proxy
             all.ForEach(t => t.Stop());
         }
 
-        private void AcceptLoop(TcpListener l)
+        private void AcceptLoop(TcpListener acceptListener)
         {
             try
             {
                 while (true)
                 {
-                    TcpClient local = l.AcceptTcpClient();
+                    TcpClient local = acceptListener.AcceptTcpClient();
                     new Thread(() => Relay(local)) { IsBackground = true }.Start();
                 }
             }
@@ -236,8 +237,8 @@ namespace Torroto.Core.Network.Proxy
             int iRead = 0;
             while (iRead < iCount)
             {
-                int i = input.Read(block, iRead, iCount - iRead);
-                if (i <= 0)
+                int iChunk = input.Read(block, iRead, iCount - iRead);
+                if (iChunk <= 0)
                 {
                     if (iRead == 0)
                     {
@@ -245,7 +246,7 @@ namespace Torroto.Core.Network.Proxy
                     }
                     throw new EndOfStreamException();
                 }
-                iRead += i;
+                iRead += iChunk;
             }
             return block;
         }

@@ -70,7 +70,7 @@ namespace Torroto.UI.ManagementStudio
 		/// </summary>
 		public ClientConfiguration GetClientConfiguration()
 		{
-			ClientConfiguration c = null;
+			ClientConfiguration result = null;
 			try
 			{
 				if (CheckConnected())
@@ -78,14 +78,14 @@ namespace Torroto.UI.ManagementStudio
 					// The returned key is ignored here. The call is made for its side effect of
 					// passing the key to TextService.SetKey before the configuration arrives.
 					GetKey();
-					c = service.GetClientConfiguration();
+					result = service.GetClientConfiguration();
 					// The configuration is treated as always carrying a cloud section, so an empty
 					// one is filled in for later code that reads CloudConfig.
-					if (c.CloudConfig == null)
-						c.CloudConfig = new CloudConfiguration();
+					if (result.CloudConfig == null)
+						result.CloudConfig = new CloudConfiguration();
 					// The loaded copy is bumped by one revision, for example 7 becomes 8.
 					// SaveClientConfiguration bumps again after each successful save.
-					c.RevisionNumber++;
+					result.RevisionNumber++;
 				}
 			}
 			catch (System.Exception ex)
@@ -94,7 +94,7 @@ namespace Torroto.UI.ManagementStudio
 					clientWindow.SetStatusError("Error loading configuration");
 				ExceptionHandler.HandleException(ex, false);
 			}
-			return c;
+			return result;
 		}
 
 		/// <summary>
@@ -173,11 +173,11 @@ namespace Torroto.UI.ManagementStudio
 		/// </summary>
 		public bool TriggerRestore(RestoreTaskConfiguration restoreConfig)
 		{
-			bool b = false;
+			bool result = false;
 			try
 			{
 				if (CheckConnected())
-					b = service.TriggerRestore(restoreConfig);
+					result = service.TriggerRestore(restoreConfig);
                 else if (clientWindow != null)
                     clientWindow.SetCannotConnectToServiceError();
 			}
@@ -187,7 +187,7 @@ namespace Torroto.UI.ManagementStudio
 					clientWindow.SetStatusError("Error triggering restore");
 				ExceptionHandler.HandleException(ex, false);
 			}
-			return b;
+			return result;
 		}
 
 		public void AbortBackup(string sBackupTaskConfigId)
@@ -501,11 +501,11 @@ namespace Torroto.UI.ManagementStudio
 
 		public bool ActivateTrial()
 		{
-			bool b = false;
+			bool result = false;
 			try
 			{
                 if (CheckConnected())
-                    b = service.ActivateTrial();
+                    result = service.ActivateTrial();
                 else if (clientWindow != null)
                     clientWindow.SetCannotConnectToServiceError();
 			}
@@ -514,16 +514,16 @@ namespace Torroto.UI.ManagementStudio
 				UiHelper.ShowException(ex, "Error activating trial");
 				ExceptionHandler.HandleException(ex, false);
 			}
-			return b;
+			return result;
 		}
 
 		public bool ActivateLicense(string sLicenseKey)
 		{
-			bool b = false;
+			bool result = false;
 			try
 			{
                 if (CheckConnected())
-                    b = service.ActivateLicense(sLicenseKey);
+                    result = service.ActivateLicense(sLicenseKey);
                 else if (clientWindow != null)
                     clientWindow.SetCannotConnectToServiceError();
 			}
@@ -532,7 +532,7 @@ namespace Torroto.UI.ManagementStudio
 				UiHelper.ShowException(ex, "Error activating license");
 				ExceptionHandler.HandleException(ex, false);
 			}
-			return b;
+			return result;
 		}
 
 		/// <summary>

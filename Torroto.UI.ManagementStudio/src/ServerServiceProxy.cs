@@ -101,13 +101,13 @@ namespace Torroto.UI.ManagementStudio
 
         public ArrayFileItem GetArrayFile(string sArrayID, string sFileID)
         {
-            ArrayFileItem v = null;
+            ArrayFileItem result = null;
 
             try
             {
                 if (CheckConnected())
                 {
-                    v = this.service.GetArrayFile(sArrayID, sFileID);
+                    result = this.service.GetArrayFile(sArrayID, sFileID);
                 }
             }
             catch (Exception ex)
@@ -115,7 +115,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving file data");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
 
 
@@ -123,13 +123,13 @@ namespace Torroto.UI.ManagementStudio
         {
             // On failure or no connection the empty view is returned, so callers never get null
             // here.
-            ArrayFileView v = new ArrayFileView();
+            ArrayFileView result = new ArrayFileView();
 
             try
             {
                 if (CheckConnected())
                 {
-                    v = this.service.GetArrayFiles(sArrayID, sFilter, iPageSize, iPageNumber);
+                    result = this.service.GetArrayFiles(sArrayID, sFilter, iPageSize, iPageNumber);
                 }
             }
             catch (Exception ex)
@@ -137,18 +137,18 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving file data");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
 
         public ArrayFileItem DeletePreviousVersion(string sArrayID, string sFileID, bool bAllVersions = false)
         {
-            ArrayFileItem v = new ArrayFileItem();
+            ArrayFileItem result = new ArrayFileItem();
 
             try
             {
                 if (CheckConnected())
                 {
-                    v = this.service.DeletePreviousVersion(sArrayID, sFileID, bAllVersions);
+                    result = this.service.DeletePreviousVersion(sArrayID, sFileID, bAllVersions);
                 }
             }
             catch (Exception ex)
@@ -156,18 +156,18 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error deleting previous version(s)");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
 
         public ArrayFileItem ResetFileServer(string sArrayID, string sFileID)
         {
-            ArrayFileItem v = new ArrayFileItem();
+            ArrayFileItem result = new ArrayFileItem();
 
             try
             {
                 if (CheckConnected())
                 {
-                    v = this.service.ResetFileServer(sArrayID, sFileID);
+                    result = this.service.ResetFileServer(sArrayID, sFileID);
                 }
             }
             catch (Exception ex)
@@ -175,7 +175,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error resetting file owner");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
 
         public bool DeleteFile(string sArrayID, string sFileID, bool bRecordsOnly = false)
@@ -254,13 +254,13 @@ namespace Torroto.UI.ManagementStudio
 
         public bool ServerMaintenanceIsRunning()
         {
-            bool b = false;
+            bool result = false;
 
             try
             {
                 if (CheckConnected())
                 {
-                    b = this.service.ServerMaintenanceIsRunning();
+                    result = this.service.ServerMaintenanceIsRunning();
                 }
             }
             catch (Exception ex)
@@ -268,7 +268,7 @@ namespace Torroto.UI.ManagementStudio
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
 
-            return b;
+            return result;
         }
 
         public void TriggerServerMaintenance()
@@ -312,7 +312,7 @@ namespace Torroto.UI.ManagementStudio
 
         public List<Core.Services.CertificateItem> GetCertificates()
         {
-            List<Core.Services.CertificateItem> c = new List<Core.Services.CertificateItem>();
+            List<Core.Services.CertificateItem> result = new List<Core.Services.CertificateItem>();
 
             try
             {
@@ -328,7 +328,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving certificate information");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return c;
+            return result;
         }
         #endregion
         
@@ -336,7 +336,7 @@ namespace Torroto.UI.ManagementStudio
 
         public List<BackupArrayViewItem> GetAllArrayViewItems()
         {
-            List<BackupArrayViewItem> v = new List<BackupArrayViewItem>();
+            List<BackupArrayViewItem> result = new List<BackupArrayViewItem>();
 
             try
             {
@@ -350,7 +350,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving array information");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
         #endregion
 
@@ -358,7 +358,7 @@ namespace Torroto.UI.ManagementStudio
         public Core.ManagementServices.BrowseInformation GetBrowseInformation(string sPath)
         {
 
-            Core.ManagementServices.BrowseInformation v = new Core.ManagementServices.BrowseInformation();
+            Core.ManagementServices.BrowseInformation result = new Core.ManagementServices.BrowseInformation();
 
             try
             {
@@ -373,12 +373,12 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving file data");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
 
         public Core.ManagementServices.BrowseInformation GetVolumeInformation()
         {
-            Core.ManagementServices.BrowseInformation v = new Core.ManagementServices.BrowseInformation();
+            Core.ManagementServices.BrowseInformation result = new Core.ManagementServices.BrowseInformation();
 
             try
             {
@@ -393,7 +393,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving file data");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
 
         }
         #endregion
@@ -402,7 +402,7 @@ namespace Torroto.UI.ManagementStudio
 
         public Core.ManagementServices.SystemLogView GetSystemLog(string sObjectID, SystemLogEntryTypeEnum? enLogType, int iPage, int iNumRecords)
         {
-            Core.ManagementServices.SystemLogView v = new Core.ManagementServices.SystemLogView();
+            Core.ManagementServices.SystemLogView result = new Core.ManagementServices.SystemLogView();
 
             try
             {
@@ -416,7 +416,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving activity log data");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
 
         }
 
@@ -465,7 +465,7 @@ namespace Torroto.UI.ManagementStudio
 
         public ArrayStateInformation GetArrayStateInformation(string sArrayID)
         {
-            ArrayStateInformation v = new ArrayStateInformation();
+            ArrayStateInformation result = new ArrayStateInformation();
             try
             {
                 if (CheckConnected())
@@ -478,7 +478,7 @@ namespace Torroto.UI.ManagementStudio
                 SetStatusError("Error retrieving array status");
                 Core.Exceptions.ExceptionHandler.HandleException(ex, false);
             }
-            return v;
+            return result;
         }
 
         #endregion
@@ -557,12 +557,12 @@ namespace Torroto.UI.ManagementStudio
         {
             // Stays null when not connected; only an exception produces a failed result with the
             // error text.
-            Core.Services.EmailTestResult r = null;
+            Core.Services.EmailTestResult result = null;
             try
             {
                 if (CheckConnected())
                 {
-                    r = this.service.SendTestEmail(notificationConfig);
+                    result = this.service.SendTestEmail(notificationConfig);
                 }
             }
             catch (Exception ex)
@@ -570,11 +570,11 @@ namespace Torroto.UI.ManagementStudio
                 ExceptionHandler.HandleException(ex, false);
                 
                 //notify user that the connection and/or test failed
-                r = new Core.Services.EmailTestResult();
-                r.Result = false;
-                r.ErrorText = ExceptionHandler.GetExceptionString(ex);
+                result = new Core.Services.EmailTestResult();
+                result.Result = false;
+                result.ErrorText = ExceptionHandler.GetExceptionString(ex);
             }
-            return r;
+            return result;
         }
 
         #endregion
@@ -620,21 +620,21 @@ namespace Torroto.UI.ManagementStudio
 
         public ApplyCloudSettingsOutput ApplyCloudSettings(CloudConfiguration cloudConfig)
         {
-            ApplyCloudSettingsOutput v = null;
+            ApplyCloudSettingsOutput result = null;
             try
             {
                 if (CheckConnected())
                 {
-                    v = service.ApplyCloudSettings(cloudConfig);
+                    result = service.ApplyCloudSettings(cloudConfig);
                 }
             }
             catch (Exception ex)
             {
                 Torroto.Core.Exceptions.ExceptionHandler.HandleException(ex, false);
                 // An exception yields an empty output, while no connection returns null.
-                v = new ApplyCloudSettingsOutput();
+                result = new ApplyCloudSettingsOutput();
             }
-            return v;
+            return result;
         }
     }
 }

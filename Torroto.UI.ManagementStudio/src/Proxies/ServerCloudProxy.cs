@@ -206,14 +206,14 @@ namespace Torroto.UI.ManagementStudio.Proxies
 
         public List<BackupArrayViewItem> GetAllArrayViewItems()
         {
-            List<BackupArrayViewItem> v = new List<BackupArrayViewItem>();
+            List<BackupArrayViewItem> result = new List<BackupArrayViewItem>();
             // View items are built from the locally held config, all shown as idle and neither new
             // nor deleted.
             foreach (BackupArrayConfiguration c in this.serverConfig.Arrays)
             {
-                v.Add(new BackupArrayViewItem() { ArrayID = c.ID, ArrayName = c.Name, Deleted = false, New = false, State = Core.Task.TaskStateEnum.NotStarted });
+                result.Add(new BackupArrayViewItem() { ArrayID = c.ID, ArrayName = c.Name, Deleted = false, New = false, State = Core.Task.TaskStateEnum.NotStarted });
             }
-            return v;
+            return result;
         }
         #endregion
 
@@ -335,9 +335,9 @@ namespace Torroto.UI.ManagementStudio.Proxies
 
         public SystemLogView GetSystemLog(string sObjectID, SystemLogEntryTypeEnum? enLogType, int iPage, int iNumRecords)
         {
-            SystemLogView v = new SystemLogView();
-            v.Records = new List<SystemLogViewItem>();
-            return v;
+            SystemLogView result = new SystemLogView();
+            result.Records = new List<SystemLogViewItem>();
+            return result;
         }
 
         #endregion
